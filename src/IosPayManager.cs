@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 
 using UnityEngine;
-using JGame;
 
 /// <summary>
 ///IOS支付管理器

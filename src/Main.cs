@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using JGame;
 
 public class Main : MonoBehaviour
 {
