@@ -1,0 +1,7 @@
+/// <summary>
+/// 测试章节
+/// </summary>
+public class DB_Test_ZhangJie : DBBase
+{
+    public string Name;
+}
