@@ -1,0 +1,30 @@
+// Stand-in for the Vectrosity line-drawing plug-in (VectorLine): not the plug-in.
+// A line keeps its colour and points; nothing is drawn.
+using UnityEngine;
+
+namespace Vectrosity
+{
+    public class VectorLine
+    {
+        public string name;
+        public Color color;
+        public Vector2[] points2;
+        public float lineWidth = 1f;
+
+        VectorLine(string name, Vector2[] points, Color color, float width)
+        {
+            this.name = name; points2 = points ?? new Vector2[0]; this.color = color; lineWidth = width;
+        }
+
+        public static VectorLine SetLine(Color color, params Vector2[] points)
+        {
+            var line = new VectorLine("Line", points, color, 1f);
+            line.Draw();
+            return line;
+        }
+
+        public void Resize(Vector2[] newPoints) { points2 = newPoints; }
+        public void Draw() { }
+        public static void Destroy(ref VectorLine line) { if (line != null) line.points2 = new Vector2[0]; line = null; }
+    }
+}
