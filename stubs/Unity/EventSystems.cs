@@ -24,7 +24,6 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public bool eligibleForClick { get; set; }
     }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -50,7 +49,7 @@ namespace UnityEngine.EventSystems
         {
             if (data != null) PointerUp(false);
             Vector2 pos = Input.mousePosition;
-            data = new PointerEventData(this) { position = pos, pressPosition = pos, pointerEnter = target, eligibleForClick = true };
+            data = new PointerEventData(this) { position = pos, pressPosition = pos, pointerEnter = target };
             GameObject pressed = ExecuteHierarchy<IPointerDownHandler>(target, data, (h, d) => h.OnPointerDown(d));
             data.pointerPress = pressed != null ? pressed : GetEventHandler<IPointerClickHandler>(target);
         }
@@ -63,7 +62,7 @@ namespace UnityEngine.EventSystems
             if (d == null) return;
             d.position = Input.mousePosition;
             Execute<IPointerUpHandler>(d.pointerPress, d, (h, e) => h.OnPointerUp(e));
-            if (click && d.eligibleForClick && d.pointerPress != null && d.pointerPress == GetEventHandler<IPointerClickHandler>(d.pointerEnter))
+            if (click && d.pointerPress != null && d.pointerPress == GetEventHandler<IPointerClickHandler>(d.pointerEnter))
                 Execute<IPointerClickHandler>(d.pointerPress, d, (h, e) => h.OnPointerClick(e));
             data = null;
         }
