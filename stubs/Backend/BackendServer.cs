@@ -109,11 +109,15 @@ public class BackendServer : IDisposable
             Dictionary<string, string> reply;
             lock (gate) reply = Answer(path, HttpUtility.ParseQueryString(body, Encoding.UTF8));
             byte[] bytes = Encoding.UTF8.GetBytes(reply == null ? "{}" : JsonSerializer.Serialize(reply, Json));
-            ctx.Response.StatusCode = reply == null ? 404 : 200;
-            ctx.Response.ContentType = "application/json; charset=utf-8";
-            ctx.Response.ContentLength64 = bytes.Length;
-            try { ctx.Response.OutputStream.Write(bytes, 0, bytes.Length); ctx.Response.Close(); }
-            catch (Exception) { }
+            try
+            {
+                ctx.Response.StatusCode = reply == null ? 404 : 200;
+                ctx.Response.ContentType = "application/json; charset=utf-8";
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception) { return; } // closed by Stop while answering
             log.WriteLine("backend: " + path + " -> " + ctx.Response.StatusCode);
         }
     }

@@ -20,6 +20,7 @@
 //   .fontSize n;  .color r g b a (0..1; Graphic colour, else the renderer's material colour)
 //   .value f, .min f, .max f (Slider/Scrollbar);  .isOn true|false (Toggle);  .interactable false
 //   .content childName, .scrollbar childName (ScrollRect: content and verticalScrollbar, found by name below it)
+//   .group name (Toggle: the ToggleGroup on that object of the prefab)
 //   .textComponent childName (InputField's Text)
 //   .center x y z, .radius r (SphereCollider; .center also BoxCollider), .boxsize x y z (BoxCollider size)
 // UI settings are set by property name on the object's first component that has that property.
@@ -93,7 +94,7 @@ namespace UnityEngine
         {
             ["text"] = "text", ["fontSize"] = "fontSize", ["value"] = "value", ["min"] = "minValue", ["max"] = "maxValue",
             ["isOn"] = "isOn", ["interactable"] = "interactable", ["content"] = "content", ["scrollbar"] = "verticalScrollbar",
-            ["textComponent"] = "textComponent", ["center"] = "center", ["radius"] = "radius",
+            ["textComponent"] = "textComponent", ["group"] = "group", ["center"] = "center", ["radius"] = "radius",
         };
 
         public static GameObject Read(string file)
@@ -217,12 +218,14 @@ namespace UnityEngine
             if (t == typeof(Color)) return Col(a);
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
-                Transform found = Below(go.transform, value) ?? throw new FormatException("no object " + value + " below it");
+                Transform found = Below(go.transform, value) ?? Below(Root(go.transform), value) ?? throw new FormatException("no object " + value + " in the prefab");
                 object r = t == typeof(GameObject) ? found.gameObject : (object)found.GetComponent(t);
                 return r ?? throw new FormatException(value + " has no " + t.Name);
             }
             throw new FormatException("cannot set a " + t.Name);
         }
+
+        static Transform Root(Transform t) => t.parent == null ? t : Root(t.parent);
 
         static Transform Below(Transform t, string name)
         {

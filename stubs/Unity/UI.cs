@@ -136,17 +136,34 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group;
 
         public bool isOn
         {
             get => m_IsOn;
-            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(m_IsOn); }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                if (value && group != null) group.NotifyToggleOn(this);
+                onValueChanged.Invoke(m_IsOn);
+            }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (!IsActive() || !IsInteractable()) return;
             isOn = !isOn;
+        }
+    }
+
+    // Keeps one toggle of the group on: turning one on turns the others off (switching all off is allowed).
+    public class ToggleGroup : UIBehaviour
+    {
+        public void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle t in GetComponentsInChildren<Toggle>())
+                if (t != toggle && t.group == this) t.isOn = false;
         }
     }
 
