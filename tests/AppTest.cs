@@ -60,6 +60,9 @@ public abstract class AppTest : IDisposable
         NodeManager.Clear();
         EffectManager.mDicEffect.Clear();
         UI_SelectBuy.ui_main = null;
+        PayManager.OrderNode = 0;
+        TestColl.IsStop = false;
+        MouseManager.mIsRotate = true;
         ((System.Collections.IList)typeof(TimeManager).GetField("mEventList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 
