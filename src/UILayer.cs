@@ -31,9 +31,8 @@ public class UILayer : MonoBehaviour
 
     public void Update()
     {
-        // Each open screen checks Escape on its own, so every open screen gets OnBack for one
-        // press.
-        if(Input.GetKeyDown(KeyCode.Escape))
+        // Only the newest open screen takes the back key, so the screens below it stay as they are.
+        if(Input.GetKeyDown(KeyCode.Escape) && UI.mUIList.Count > 0 && UI.mUIList[UI.mUIList.Count - 1] == this)
         {
             OnBack();
         }
