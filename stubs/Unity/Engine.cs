@@ -20,17 +20,6 @@ namespace UnityEngine
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static bool dirty;
 
-        // Scene root objects in creation order.
-        public static List<GameObject> Roots
-        {
-            get
-            {
-                List<GameObject> l = new List<GameObject>();
-                foreach (GameObject g in _objects) if (!g._destroyed && g.transform._parent == null) l.Add(g);
-                return l;
-            }
-        }
-
         public static void Frame(float deltaTime)
         {
             Time.frameCount++;

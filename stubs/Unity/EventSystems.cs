@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.EventSystems (EventSystem, pointer events and handler interfaces): not the engine.
-// There is no raycasting: the host names the UI object under the pointer (PointerDown/PointerUp/PointerExit,
+// There is no raycasting: the host names the UI object under the pointer (PointerDown/PointerUp,
 // host-facing members that are not Unity's). Handlers are found as Unity's ExecuteEvents finds them.
 using System;
 using System.Collections.Generic;
@@ -65,17 +65,6 @@ namespace UnityEngine.EventSystems
             if (click && d.pointerPress != null && d.pointerPress == GetEventHandler<IPointerClickHandler>(d.pointerEnter))
                 Execute<IPointerClickHandler>(d.pointerPress, d, (h, e) => h.OnPointerClick(e));
             data = null;
-        }
-
-        // Host: the pointer leaves the object it is over; OnPointerExit goes to it and each of its parents (Unity's
-        // hover list). A press stays until PointerUp, but no longer clicks.
-        public void PointerExit()
-        {
-            PointerEventData d = data;
-            if (d == null || d.pointerEnter == null) return;
-            d.position = Input.mousePosition;
-            for (Transform t = d.pointerEnter.transform; t != null; t = t.parent) Execute<IPointerExitHandler>(t.gameObject, d, (h, e) => h.OnPointerExit(e));
-            d.pointerEnter = null;
         }
 
         // Clears the press; Engine.Reset calls it.
