@@ -101,10 +101,10 @@ public class UI_Login : UILayer {
 				break;
 			case "btn_go":
             case "btn_try":
-                // All pages are closed before showing model "1". The same path serves both the go
-                // and the try buttons.
-                UI.ExitAllUI();
-                MainManager.ShowMode<UI_ModelInfo>(Data.FindData<DB_ModeInfo>("1", true));
+                // The menu closes and the gender choice opens, which loads the model. The same path
+                // serves both the go and the try buttons.
+                Close();
+                UI.EnterUI<UI_Main>();
                 break;
 			case "btn_test":
                 if (QuanXianManager.IsUnlockCeShi)

@@ -1020,7 +1020,7 @@ public class UI_ModelInfo : UILayer
         {
             if (SetShowNode(mSelectPos, pos))
             {
-                MainManager.SetAnchor((mSelectPos + pos) / 2, Mathf.Max(mSelectPos.y - pos.y) / Screen.height);
+                MainManager.SetAnchor((mSelectPos + pos) / 2, Mathf.Abs(mSelectPos.y - pos.y) / Screen.height);
             }
         }
     }

@@ -243,7 +243,8 @@ public class UI_SelectBuy : UILayer
         dic_data.Add("type", type);
         dic_data.Add("dev_num", Tools.GetDevice());
         HttpComment.Call("Pay/get_cost_by_type", dic_data, (dic_resp) => {
-            PayManager.StartPay(int.Parse(dic_resp["order_id"]), dic_resp["product_id"]);
+            Close();
+            UI.EnterUI<UI_Buy>().InitData(name, type, dic_resp);
         }, (msg) =>
         {
             Tools.MessageHint(DB_Text.GetText("51"));

@@ -102,10 +102,10 @@ public class UI_TestShowErrorXueWei : UILayer {
     public void _end_select(Vector2 pos) {
         _cancel_select();
         // The box centre becomes the new anchor; the zoom factor is the box height as a share of
-        // screen height, signed by drag direction. Dragging from y=700 down to y=400 on a
+        // screen height, whichever way the drag goes. Dragging from y=700 to y=400 on a
         // 1080-pixel screen gives 300/1080, about 0.28. Cancel runs first so the line is destroyed
         // before the view changes.
-        MainManager.SetAnchor((Vector3)((mSelectPos + pos) / 2f), Mathf.Max(mSelectPos.y - pos.y) / Screen.height, false);
+        MainManager.SetAnchor((Vector3)((mSelectPos + pos) / 2f), Mathf.Abs(mSelectPos.y - pos.y) / Screen.height, false);
     }
 
     // 取消选中

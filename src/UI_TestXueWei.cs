@@ -210,10 +210,9 @@ public class UI_TestXueWei : UILayer
     {
         _cancel_select();
 
-        // Zooms onto the centre of the box. Mathf.Max with a single argument returns it unchanged,
-        // so the scale is the signed vertical drag divided by screen height and is negative when
-        // the drag goes upward.
-        MainManager.SetAnchor((mSelectPos + pos) / 2, Mathf.Max(mSelectPos.y - pos.y) / Screen.height, false);
+        // Zooms onto the centre of the box. The scale is the box height divided by screen height,
+        // whichever way the drag goes.
+        MainManager.SetAnchor((mSelectPos + pos) / 2, Mathf.Abs(mSelectPos.y - pos.y) / Screen.height, false);
     }
 
     /// <summary>

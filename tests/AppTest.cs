@@ -128,15 +128,18 @@ public abstract class AppTest : IDisposable
     }
 
     /// <summary>
-    /// Buys a module as a buyer does: from the main menu, the purchase screen's button opens an
-    /// order; the test's own call to the billing stand-in marks it paid; the app's poll then finds it.
+    /// Buys a module as a buyer does: from the main menu, the purchase screen's button opens the
+    /// module's buy page, whose buy button opens the payment page; the test's own call to the
+    /// billing stand-in marks it paid; the app's poll then finds it.
     /// </summary>
     protected void Buy(string buyButton)
     {
         Host.Execute(QuanXianManager.IsTick ? "click btn_buy2" : "click btn_buy");
         Until(() => Screen<UI_SelectBuy>() != null, "the purchase screen");
-        int before = PayManager.OrderNode;
         Host.Execute("click " + buyButton);
+        Until(() => Screen<UI_Buy>() != null, "the buy page");
+        int before = PayManager.OrderNode;
+        Host.Execute("click btn_buy");
         Until(() => PayManager.OrderNode != before, "an order");
         Assert.True(Backend.MarkPaid(PayManager.OrderNode.ToString()));
         Until(() => Screen<UI_Login>() != null, "the menu after payment");

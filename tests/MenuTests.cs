@@ -86,6 +86,8 @@ public class MenuTests : AppTest
         Assert.Contains("请先购买：穴位", Shown());
 
         Host.Execute("click img_xuewei_buy");
+        Until(() => Screen<UI_Buy>() != null, "the buy page");
+        Host.Execute("click btn_buy");
         Until(() => Posts("Pay/CheckBuyInfo_by_type") >= 2, "the order polled");
         Assert.Contains("OpenURL: https://www.anatomy-model.example//pay/StartPay?OrderNo=" + PayManager.OrderNode + "\n", Printed.ToString());
         Assert.True(Backend.MarkPaid(PayManager.OrderNode.ToString()));
@@ -112,14 +114,18 @@ public class MenuTests : AppTest
         Assert.NotNull(Screen<UI_Help>());
     }
 
-    /// <summary>Job 7: UI_Buy with its three-step guide and buttons, and the gender choice of UI_Main.</summary>
+    /// <summary>Job 7: the buy page from the purchase list, its three-step guide the first time, redeem, back; the gender choice from the menu.</summary>
     [Fact]
     public void BuyPageGuidesInThreeStepsAndGenderChoiceOpensAModel()
     {
-        ToSignIn();
-        UI.EnterUI<UI_Buy>().InitData("穴位", "zhenjiu_xuewei",
-            new Dictionary<string, string> { { "order_id", "1001" }, { "product_id", "p" }, { "init_cost", "45" } });
-        Host.Frame();
+        StartApp();
+        SignIn();
+        Host.Execute("click btn_buy2");
+        Host.Execute("click btn_ok");
+        Host.Execute("click img_xuewei_buy");
+        Until(() => Screen<UI_Buy>() != null, "the buy page");
+        Assert.Null(Screen<UI_SelectBuy>());
+        Assert.Contains("text_name \"穴位\"", Shown());
         Assert.Contains("text_cost \"￥45（一次购买，永久使用）\"", Shown());
         Assert.Contains(DB_Text.GetText("144"), Shown());
         Host.Execute("click btn_ok");
@@ -129,31 +135,31 @@ public class MenuTests : AppTest
         Host.Execute("click btn_ok");
         Assert.Null(Screen<UI_YinDao_Buy_3>());
 
-        Host.Execute("click btn_buy");
-        Assert.Contains("OpenURL: https://www.anatomy-model.example//pay/StartPay?OrderNo=1001\n", Printed.ToString());
         Host.Execute("type input_cdkey ABC");
         Host.Execute("click btn_ok");
         Until(() => Shown().Contains(DB_Text.GetText("54")), "the redeem hint");
         Host.Execute("click btn_back");
         Assert.Null(Screen<UI_Buy>());
-        Assert.NotNull(Screen<UI_SelectBuy>());
-        UI.EnterUI<UI_Buy>();
+        Host.Execute("click img_xuewei_buy");
+        Until(() => Screen<UI_Buy>() != null, "the buy page again");
         Assert.Null(Screen<UI_YinDao_Buy_1>());
+        Host.Execute("click btn_back");
+        Host.Execute("click btn_back");
 
-        UI.EnterUI<UI_Main>();
-        Host.Frame();
+        Host.Execute("click btn_try");
+        Assert.Null(Screen<UI_Login>());
         Assert.Contains("lb_btn_nv \"女\"", Shown());
         Host.Execute("click btn_back");
         Assert.Null(Screen<UI_Main>());
-        Assert.NotNull(Screen<UI_Login>());
-        UI.EnterUI<UI_Main>();
+        Assert.True(Seen("btn_try"));
+        Host.Execute("click btn_try");
         Host.Execute("click btn_nv");
         Until(() => Screen<UI_ModelInfo>() != null, "the model screen");
         Assert.Equal("woman(Clone)", MainManager.mModeRole.name);
         Assert.Single(UI.mUIList);
 
-        UI.ExitAllUI();
-        UI.EnterUI<UI_Main>();
+        Host.Execute("click btn_back");
+        Host.Execute("click btn_try");
         Host.Execute("key escape");
         Assert.True(Application.isQuitting);
     }
@@ -166,11 +172,7 @@ public class MenuTests : AppTest
         SignIn();
         Host.Execute("send Main SetDeivce iPad");
         Assert.Equal("iPad", IosPayManager.device);
-        Host.Execute("click btn_buy2");
-        Host.Execute("click img_xuewei_buy");
-        Until(() => Printed.ToString().Contains("OpenURL"), "the payment page");
-        Backend.MarkPaid(PayManager.OrderNode.ToString());
-        Until(() => Screen<UI_Login>() != null, "the menu after payment");
+        Buy("img_xuewei_buy");
         Host.Execute("send Main pay_call 6001");
         Assert.Null(Screen<UI_Loading>());
         Host.Execute("send Main pay_call 9000");

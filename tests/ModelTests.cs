@@ -17,6 +17,7 @@ public class ModelTests : AppTest
         SignIn();
         foreach (string b in buys) Buy(b);
         Host.Execute(buys.Length == 0 ? "click btn_try" : "click btn_go");
+        Host.Execute("click btn_nan");
         Opened<UI_ModelInfo>();
     }
 
@@ -53,7 +54,7 @@ public class ModelTests : AppTest
         StartApp();
         SignIn();
         Buy("img_xuewei_buy");
-        Host.Execute("click btn_go");
+        Click("btn_go", "btn_nan");
         List<int> steps = new List<int>();
         Until(() =>
         {
@@ -192,6 +193,22 @@ public class ModelTests : AppTest
         return new Touch { fingerId = id, position = new Vector2(x, 300), phase = phase };
     }
 
+    /// <summary>A box zooms to its height whichever way it is drawn.</summary>
+    [Fact]
+    public void BoxZoomsTheSameDrawnUpOrDown()
+    {
+        OpenModel("img_xuewei_buy");
+        float[] fov = new float[2];
+        for (int i = 0; i < 2; i++)
+        {
+            Click("btn_reset", "btn_func", "btn_select");
+            Host.Execute(i == 0 ? "drag 350 600 700 400" : "drag 350 400 700 600");
+            fov[i] = Camera.main.fieldOfView;
+        }
+        Assert.Equal(9.6f * 200 / 640, fov[0], 3);
+        Assert.Equal(fov[0], fov[1]);
+    }
+
     /// <summary>Job 10: box select, a tapped structure's buttons, channel jump, layers, turn, pan, zoom, pinch, reset, hide all, back.</summary>
     [Fact]
     public void StructuresAnswerTapsAndTheViewTurnsPansAndZooms()
@@ -319,6 +336,7 @@ public class ModelTests : AppTest
 
         Click("btn_show_error", "btn_look");
         Assert.NotNull(Screen<UI_TestShowErrorXueWei>());
+        Assert.False(Seen("btn_pre") || Seen("btn_next"));
         List<DB_Node> missed = ui.mXueWeiList.Where(t => t != info).Select(t => t.mKey).Distinct().ToList();
         Assert.Equal(missed.Select(d => d.ID).OrderBy(x => x), MainManager.mDicShow.Keys.OrderBy(x => x));
         DB_Node look = missed.First(d => MainManager.CheckNodeIsShow(Node(d.ID)));

@@ -136,7 +136,9 @@ public class QuizTests : AppTest
         Host.Execute("click btn_next");
         Assert.Contains("交卷", Shown());
         Host.Execute("click Toggle_3");
+        Host.Execute("click Toggle_3");
         Assert.Contains("答题(3/3)", Shown());
+        Assert.Contains("Toggle_3 [on]", Shown());
         Assert.Equal(new[] { 0, 2 }, test.mDicAnswer.Keys.OrderBy(k => k));
 
         Host.Execute("click btn_next");

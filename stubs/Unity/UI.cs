@@ -152,12 +152,13 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (!IsActive() || !IsInteractable()) return;
+            if (!IsActive() || !IsInteractable() || (isOn && group != null)) return;
             isOn = !isOn;
         }
     }
 
-    // Keeps one toggle of the group on: turning one on turns the others off (switching all off is allowed).
+    // Keeps one toggle of the group on: turning one on turns the others off, and a click on the toggle that
+    // is on leaves it on (the group does not switch off). The app's own isOn = false still clears a toggle.
     public class ToggleGroup : UIBehaviour
     {
         public void NotifyToggleOn(Toggle toggle)
