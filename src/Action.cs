@@ -33,9 +33,9 @@ public class Action {
         mTime += Time.deltaTime;
         if (mTime >= mTutalTime)
         {
-            // Clamps the final step to exactly the total so the target value is reached even when
-            // the frame overshoots.
-            UpdateHandle(mTutalTime, mTutalTime);
+            // The final step hands a progress of exactly one (1 of 1), so the target value is
+            // reached even when the frame overshoots or the total is zero.
+            UpdateHandle(1, 1);
             if (finsh_call != null)
                 finsh_call(mOwner.gameObject);
             // Removal happens after the callback, so a callback that starts a same-type tween on
@@ -48,8 +48,8 @@ public class Action {
         }
     }
     /// <summary>
-    /// Receives elapsed and total seconds; subclasses lerp by _cur / _tutal, so a total of zero
-    /// divides by zero.
+    /// Receives elapsed and total seconds (1 and 1 on the final step); subclasses lerp by
+    /// _cur / _tutal.
     /// </summary>
     public virtual void UpdateHandle(float _cur,float _tutal)
     {

@@ -101,7 +101,7 @@ public class Item_Model_Node : UIItem {
 	{
 		if (mImgLine != null)
 		{
-			mImgLine.gameObject.SetActive(false);
+			mImgLine.gameObject.SetActive(is_show);
 		}
 	}
 	public void HideLine()

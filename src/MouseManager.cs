@@ -170,8 +170,8 @@ public class MouseManager
             {
                 __is_drag = false;
             }
-            //判断左右鼠标旋转
-            else if (__is_drag && __last_pos.x != Input.mousePosition.x)
+            // A drag in any direction turns or pans.
+            else if (__is_drag && __last_pos != Input.mousePosition)
             {
                 RotateOrMove(Input.mousePosition - __last_pos);
                 __last_pos = Input.mousePosition;

@@ -22,9 +22,9 @@ public class TestManager
         List<DB_Test> ret_list = new List<DB_Test>();
 
         DB_Test t;
-        // Retries until an unused question is drawn, so count above the table size never
-        // terminates.
-        for (int i = 0; i < count; i++)
+        // Retries until an unused question is drawn; a count above the table size draws the whole
+        // table.
+        for (int i = 0; i < count && i < all_list.Count; i++)
         {
             do
             {
@@ -97,16 +97,16 @@ public class TestManager
 
         List<DB_Test_XueWei> ret_list = new List<DB_Test_XueWei>();
 
-        List<DB_Test_XueWei> data_list = Data.GetData<DB_Test_XueWei>();
+        List<DB_Test_XueWei> data_list = Data.GetData<DB_Test_XueWei>().FindAll(d => d.AnswerList1.Count <= 3 && d.AnswerList2.Count <= 3);
 
         //随机选择可以回答的题目
         DB_Test_XueWei t;
-        for (int i = 0; i < count; i++)
+        for (int i = 0; i < count && i < data_list.Count; i++)
         {
             do
             {
                 t = data_list[Random.Range(0, data_list.Count)];
-            } while (ret_list.Contains(t) || t.AnswerList1.Count > 3 || t.AnswerList2.Count>3);
+            } while (ret_list.Contains(t));
 
             ret_list.Add(t);
         }
@@ -116,7 +116,7 @@ public class TestManager
         TestXueWeiInfo info;
         DB_Node db_xuewei;
 
-        for (int i = 0; i < count; i++)
+        for (int i = 0; i < ret_list.Count; i++)
         {
             info = new TestXueWeiInfo();
 

@@ -86,8 +86,9 @@ public class Tools
                 if (__hit.collider.name == "model_main")
                 {
                     hits = Physics.RaycastAll(__ray);
-                    // hits[1] is taken as the part behind the skin. With a single hit, the skin
-                    // itself is returned.
+                    // RaycastAll gives no order, so the hits are sorted nearest first; hits[1] is
+                    // then the part behind the skin. With a single hit, the skin itself is returned.
+                    System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
                     if (hits.Length > 1)
                     {
                         return hits[1].collider.gameObject;

@@ -1226,14 +1226,15 @@ public class UI_ModelInfo : UILayer
 
     /// <summary>
     /// The root menu is built before the resources load. _move_rang accumulates squared drag
-    /// distance so that releasing a dragged function button is not also taken as a click.
+    /// distance from each press so that releasing a dragged function button is not also taken as
+    /// a click.
     /// </summary>
     public override void OnNodeLoad()
     {
         SetShowList(NodeType.None);
         ResManager.InitData();
 
-        mBtnFunc.gameObject.AddComponent<Event_Drag>().AddCall(null, (pos) =>
+        mBtnFunc.gameObject.AddComponent<Event_Drag>().AddCall((pos) => { _move_rang = 0; }, (pos) =>
         {
             _move_rang += pos.sqrMagnitude;
             // Drag deltas are scaled to a 640-unit-high reference canvas. The same factor is used
@@ -1242,7 +1243,7 @@ public class UI_ModelInfo : UILayer
         }, null);
 
 
-        mBtnFuncSelect.gameObject.AddComponent<Event_Drag>().AddCall(null, (pos) =>
+        mBtnFuncSelect.gameObject.AddComponent<Event_Drag>().AddCall((pos) => { _move_rang = 0; }, (pos) =>
         {
             _move_rang += pos.sqrMagnitude;
             mBtnFuncSelect.transform.localPosition += pos * 640 / Screen.height;
@@ -1479,9 +1480,9 @@ public class UI_ModelInfo : UILayer
         else
         {
             mBtnFuncSelect.gameObject.SetActive(false);
-            mBtnFuncSelect.transform.localScale = new Vector3(0.3f, 0.3f);
+            mBtnFuncSelect.transform.localScale = new Vector3(0.3f, 0.3f, 1);
             mBtnFuncSelect.transform.localEulerAngles = new Vector3(0, 0, 90);
-            mBtnFunc.transform.localScale = new Vector3(1, 1);
+            mBtnFunc.transform.localScale = new Vector3(1, 1, 1);
         }
     }
 

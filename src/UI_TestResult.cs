@@ -60,6 +60,7 @@ public class UI_TestResult : UILayer
     {
         mTextTitle.text = DB_Text.GetText("128");
 
+        mQuestList = null;
         mXueWeiList = list;
         mDicNodeAnswer = dic;
         int error = 0;

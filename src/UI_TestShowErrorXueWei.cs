@@ -190,10 +190,10 @@ public class UI_TestShowErrorXueWei : UILayer {
         // MIUI 上面UGUI的滑动响应事件接受不了，使用自定义的滑动响应事件绑定对应的滑动方法
         mBtnFunc.gameObject.AddComponent<Event_Drag>()
         .AddCall(
-            null,
+            (pos) => { _move_rang = 0; },
             (pos) => {
-                // Drag distance is summed as squared pixel steps so the click handler can tell a
-                // drag from a tap; above 500 the click is swallowed and the sum reset.
+                // Drag distance is summed from the press as squared pixel steps so the click handler
+                // can tell a drag from a tap; above 500 the click is swallowed and the sum reset.
                 _move_rang += pos.sqrMagnitude;
                 // Screen pixels are scaled to the UI's 640-unit reference height so the button
                 // follows the finger at any resolution; 10 pixels on a 1280-high screen moves it 5
@@ -205,7 +205,7 @@ public class UI_TestShowErrorXueWei : UILayer {
 
         mBtnFuncSelect.gameObject.AddComponent<Event_Drag>()
             .AddCall(
-            null,
+            (pos) => { _move_rang = 0; },
             (pos) => {
                 _move_rang += pos.sqrMagnitude;
                 mBtnFuncSelect.transform.localPosition += pos * 640f / Screen.height;
@@ -279,9 +279,9 @@ public class UI_TestShowErrorXueWei : UILayer {
             // scale, turned 90 degrees) so the next ShowBtnContent animates from the same start as
             // after an animated hide.
             mBtnFuncSelect.gameObject.SetActive(false);
-            mBtnFuncSelect.transform.localScale = new Vector3(0.3f, 0.3f);
+            mBtnFuncSelect.transform.localScale = new Vector3(0.3f, 0.3f, 1);
             mBtnFuncSelect.transform.localEulerAngles = new Vector3(0, 0, 90);
-            mBtnFunc.transform.localScale = new Vector3(1, 1);
+            mBtnFunc.transform.localScale = new Vector3(1, 1, 1);
         }
     }
 
@@ -343,10 +343,12 @@ public class UI_TestShowErrorXueWei : UILayer {
                     mObjSettingInfo.SetActive(false);
                 } else {
                     mObjSettingInfo.SetActive(true);
-                    // Sliders are synced to the model's current skin and muscle alpha each time
-                    // the panel opens; the bone and organ sliders are not refreshed here.
+                    // Sliders are synced to the model's current layer alphas each time the panel
+                    // opens.
                     mBarPiFu.value = MainManager.mModeRole.m_pifu_alpha;
                     mBarJiRou.value = MainManager.mModeRole.m_jirou_alpha;
+                    mBarGuGe.value = MainManager.mModeRole.m_guge_alpha;
+                    mBarNeiZang.value = MainManager.mModeRole.m_qiguan_alpha;
                 }
                 break;
             case "btn_setting_close":

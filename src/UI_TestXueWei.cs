@@ -348,9 +348,9 @@ public class UI_TestXueWei : UILayer
     public override void OnNodeLoad()
     {
         ResManager.InitData();
-        // The floating function buttons can be dragged. The accumulated squared movement lets the
-        // click handler tell a drag apart from a tap.
-        mBtnFunc.gameObject.AddComponent<Event_Drag>().AddCall(null,
+        // The floating function buttons can be dragged. The squared movement accumulated since the
+        // press lets the click handler tell a drag apart from a tap.
+        mBtnFunc.gameObject.AddComponent<Event_Drag>().AddCall((pos) => { _move_rang = 0; },
             (pos) =>
             {
                 _move_rang += pos.sqrMagnitude;
@@ -358,7 +358,7 @@ public class UI_TestXueWei : UILayer
                 // screen a 10-pixel drag moves the button 5 units.
                 mBtnFunc.transform.localPosition += pos * 640 / Screen.height;
             }, null);
-        mBtnFuncSelect.gameObject.AddComponent<Event_Drag>().AddCall(null,
+        mBtnFuncSelect.gameObject.AddComponent<Event_Drag>().AddCall((pos) => { _move_rang = 0; },
             (pos) =>
             {
                 _move_rang += pos.sqrMagnitude;
@@ -443,9 +443,9 @@ public class UI_TestXueWei : UILayer
         else
         {
             mBtnFuncSelect.gameObject.SetActive(false);
-            mBtnFuncSelect.transform.localScale = new Vector3(0.3f, 0.3f);
+            mBtnFuncSelect.transform.localScale = new Vector3(0.3f, 0.3f, 1);
             mBtnFuncSelect.transform.localEulerAngles = new Vector3(0,0,90);
-            mBtnFunc.transform.localScale = new Vector3(1,1);
+            mBtnFunc.transform.localScale = new Vector3(1,1,1);
         }
     }
 
@@ -527,6 +527,8 @@ public class UI_TestXueWei : UILayer
                     mObjSettingInfo.SetActive(true);
                     mBarPiFu.value = MainManager.mModeRole.m_pifu_alpha;
                     mBarJiRou.value = MainManager.mModeRole.m_jirou_alpha;
+                    mBarGuGe.value = MainManager.mModeRole.m_guge_alpha;
+                    mBarNeiZang.value = MainManager.mModeRole.m_qiguan_alpha;
                 }
                 break;
             case "btn_setting_close":

@@ -307,7 +307,7 @@ public class ModelTests : AppTest
         Assert.Contains("img_text_title \"主治概要\"", s);
     }
 
-    /// <summary>Job 13: lettered points, pick and unpick, submit, result, missed points on the model and their details.</summary>
+    /// <summary>Job 13: box zoom drawn upward, lettered points, pick and unpick, submit, result, missed points on the model and their details.</summary>
     [Fact]
     public void PointTestPicksScoresAndShowsTheMissedPoints()
     {
@@ -317,6 +317,10 @@ public class ModelTests : AppTest
         Buy("img_test_buy");
         Click("btn_test", "btn_dianxue");
         UI_TestXueWei ui = Opened<UI_TestXueWei>();
+        Click("btn_func", "btn_select");
+        Host.Execute("drag 350 400 700 600");
+        Assert.Equal(9.6f * 200 / 640, Camera.main.fieldOfView, 3);
+        Click("btn_reset");
         Func<TestXueWeiInfo, List<DB_Node>> answers = t => t.db_xuewei.AnswerList1.Concat(t.db_xuewei.AnswerList2).ToList();
         while (!answers(ui.mXueWeiList[ui.mCurIndex]).All(d => MainManager.CheckNodeIsShow(Node(d.ID)))) Click("btn_next");
         int q = ui.mCurIndex;
@@ -375,11 +379,11 @@ public class ModelTests : AppTest
         }
     }
 
-    /// <summary>Tools.GetTouchGameObject: through skin and muscle faded to 0.6 or less the organ behind the skin, else the skin.</summary>
+    /// <summary>Tools.GetTouchGameObject: through skin and muscle faded to 0.6 or less the nearest part behind the skin, else the skin.</summary>
     [Fact]
     public void TouchReachesTheOrganBehindTheSkinOnlyWhenSkinAndMuscleAreFaded()
     {
-        OpenModel();
+        OpenModel("img_xuewei_buy", "img_jirou_buy");
         Host.Execute("type input_value 中府");
         Click("中府(LU1)");
         Vector3 heart = Node("qg_xin").GetScreenPos(), head = Node("gg_lugu").GetScreenPos(), lu1 = Node("LU1").GetScreenPos();
@@ -397,5 +401,8 @@ public class ModelTests : AppTest
             MainManager.mModeRole.SetJirouAlpha(c.jirou);
             Assert.Equal(c.hit, Tools.GetTouchGameObject(c.at).name);
         }
+        Host.Execute("type input_value 胸骨");
+        Click("胸骨");
+        Assert.Equal("gg_xionggu", Tools.GetTouchGameObject(heart).name);
     }
 }

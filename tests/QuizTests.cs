@@ -58,7 +58,7 @@ public class QuizTests : AppTest
         Assert.DoesNotContain("2." + quest[1].Quest, errors);
     }
 
-    /// <summary>TestManager: a chapter draw is distinct and from that chapter; a chapter with too few gives all.</summary>
+    /// <summary>TestManager: a chapter draw is distinct and from that chapter; too few questions (chapter, all, points) gives all.</summary>
     [Fact]
     public async Task ChapterDrawsAreDistinctFromTheChapterAndAllWhenTooFew()
     {
@@ -70,6 +70,15 @@ public class QuizTests : AppTest
         Task<List<DB_Test>> draw = Task.Run(() => TestManager.GetQuestByZhangJie("2", 20));
         Assert.Same(draw, await Task.WhenAny(draw, Task.Delay(5000)));
         Assert.Equal(Data.GetData<DB_Test>().Where(q => q.ZhanJie == "2"), await draw);
+
+        List<DB_Test> table = Data.GetData<DB_Test>();
+        Task<List<DB_Test>> all = Task.Run(() => TestManager.GetQuest(table.Count + 1));
+        Assert.Same(all, await Task.WhenAny(all, Task.Delay(5000)));
+        Assert.Equal(table.OrderBy(q => q.ID), (await all).OrderBy(q => q.ID));
+        List<DB_Test_XueWei> points = Data.GetData<DB_Test_XueWei>();
+        Task<List<TestXueWeiInfo>> allPoints = Task.Run(() => TestManager.GetXueWeiQuest(points.Count + 1));
+        Assert.Same(allPoints, await Task.WhenAny(allPoints, Task.Delay(5000)));
+        Assert.Equal(points.OrderBy(q => q.ID), (await allPoints).Select(q => q.db_xuewei).OrderBy(q => q.ID));
     }
 
     /// <summary>TestXueWeiInfo.CheckAnswer: exactly the AnswerList1 and AnswerList2 points, in any order.</summary>

@@ -91,20 +91,21 @@ namespace UnityEngine
         // Nearest first. As in Unity, a collider the ray starts inside is not hit.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity)
         {
-            List<RaycastHit> l = Cast(ray, maxDistance);
+            List<RaycastHit> l = Cast(ray, maxDistance, true);
             hitInfo = l.Count > 0 ? l[0] : default;
             return l.Count > 0;
         }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity) => Cast(ray, maxDistance).ToArray();
+        // As in Unity, the hits come in no set order (here the colliders' order).
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity) => Cast(ray, maxDistance, false).ToArray();
 
-        static List<RaycastHit> Cast(Ray ray, float max)
+        static List<RaycastHit> Cast(Ray ray, float max, bool nearestFirst)
         {
             List<RaycastHit> l = new List<RaycastHit>();
             Vector3 o = ray.origin, d = ray.direction;
             foreach (Collider c in Engine._colliders)
                 if (c.Usable && Hit(c.World(), o, d, out float t) && t <= max)
                     l.Add(new RaycastHit { collider = c, distance = t, point = o + d * t });
-            l.Sort((a, b) => a.distance.CompareTo(b.distance));
+            if (nearestFirst) l.Sort((a, b) => a.distance.CompareTo(b.distance));
             return l;
         }
 
