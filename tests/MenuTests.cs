@@ -12,7 +12,7 @@ public class MenuTests : AppTest
         Until(() => Screen<UI_UserLogin>() != null, "the sign-in screen");
     }
 
-    /// <summary>Job 3: the number is checked, one code per 60 s countdown, a refused login is shown, then login.</summary>
+    /// <summary>The number is checked, one code per 60 s countdown, a refused login is shown, then login.</summary>
     [Fact]
     public void SignInChecksTheNumberCountsDownAndShowsARefusal()
     {
@@ -37,7 +37,7 @@ public class MenuTests : AppTest
         Assert.Contains("auto_username\t13900139000", File.ReadAllText(PrefsFile));
     }
 
-    /// <summary>Job 5: user shown, buttons of a user who bought nothing, the guide once, copy, help, back quits.</summary>
+    /// <summary>User shown, buttons of a user who bought nothing, the guide once, copy, help, back quits.</summary>
     [Fact]
     public void MenuShowsTheUserGuidesOnceCopiesHelpsAndQuitsOnBack()
     {
@@ -68,7 +68,7 @@ public class MenuTests : AppTest
         Assert.True(Application.isQuitting);
     }
 
-    /// <summary>Job 6: prices and owned marks, order of purchase, payment page and polling, the menu after, already owned.</summary>
+    /// <summary>Prices and owned marks, order of purchase, payment page and polling, the menu after, already owned.</summary>
     [Fact]
     public void PurchaseOpensThePaymentPagePollsAndUnlocks()
     {
@@ -114,7 +114,7 @@ public class MenuTests : AppTest
         Assert.NotNull(Screen<UI_Help>());
     }
 
-    /// <summary>Job 7: the buy page from the purchase list, its three-step guide the first time, redeem, back; the gender choice from the menu.</summary>
+    /// <summary>The buy page from the purchase list, its three-step guide the first time, redeem, back; the gender choice from the menu.</summary>
     [Fact]
     public void BuyPageGuidesInThreeStepsAndGenderChoiceOpensAModel()
     {
@@ -164,7 +164,7 @@ public class MenuTests : AppTest
         Assert.True(Application.isQuitting);
     }
 
-    /// <summary>Job 14: payment result, device type, receipt checks, restore, cancel, and a pending receipt checked at the menu.</summary>
+    /// <summary>Payment result, device type, receipt checks, restore, cancel, and a pending receipt checked at the menu.</summary>
     [Fact]
     public void NativeCallbacksCheckPaymentsReceiptsRestoreAndCancel()
     {
@@ -199,7 +199,7 @@ public class MenuTests : AppTest
         Until(() => Posts("Pay/IOSPayCheck_by_type") == 3 && IosPayManager.pay_list.Count == 0, "the pending receipt checked");
     }
 
-    /// <summary>Job 16: hints show, stack newest lowest, and go after 3 s, fading in the last one.</summary>
+    /// <summary>Hints show, stack newest lowest, and go after 3 s, fading in the last one.</summary>
     [Fact]
     public void HintsStackAndGoAfterThreeSeconds()
     {
@@ -219,7 +219,7 @@ public class MenuTests : AppTest
         Assert.DoesNotContain("text_msg", Shown());
     }
 
-    /// <summary>Job 16: the back key on each screen does what its OnBack says (the menu's and UI_Main's quit: see above).</summary>
+    /// <summary>The back key on each screen does what its OnBack says (the menu's and UI_Main's quit: see above).</summary>
     [Fact]
     public void BackKeyDoesWhatEachScreenSays()
     {

@@ -1,5 +1,5 @@
-// Jobs 8, 9, 10, 11, 13 and 15 (the model screen, disease tree, model controls, details page,
-// point-location test, screenshot and needle contacts) and the rules of what the model shows and picks.
+// The model screen, disease tree, model controls, details page, point-location test, screenshot and
+// needle contacts, and the rules of what the model shows and picks.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,7 +47,7 @@ public class ModelTests : AppTest
         return new Vector2(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value));
     }
 
-    /// <summary>Job 8: progress while the model loads; every category; show, hide, all points, long press; search.</summary>
+    /// <summary>Progress while the model loads; every category; show, hide, all points, long press; search.</summary>
     [Fact]
     public void ModelLoadsAndTheListShowsStructures()
     {
@@ -121,7 +121,7 @@ public class ModelTests : AppTest
         return string.Join(" ", MainManager.mModeRole.GetComponentsInChildren<Zhen>().Select(z => z.transform.parent.name).OrderBy(n => n, StringComparer.Ordinal));
     }
 
-    /// <summary>Job 9: regions, diseases, sub-types and symptoms; a treatment's needles, labels and panel.</summary>
+    /// <summary>Regions, diseases, sub-types and symptoms; a treatment's needles, labels and panel.</summary>
     [Fact]
     public void ATreatmentInsertsNeedlesAtItsPointsAndShowsItsPanel()
     {
@@ -153,7 +153,7 @@ public class ModelTests : AppTest
         Assert.DoesNotContain("item_zhen_info", Shown());
     }
 
-    /// <summary>Job 15: Main.Screen writes 1.jpg; a needle's TestColl counts the point it is inserted into.</summary>
+    /// <summary>Main.Screen writes 1.jpg; a needle's TestColl counts the point it is inserted into.</summary>
     [Fact]
     public void ScreenshotIsWrittenAndAnInsertedNeedleCountsItsPoint()
     {
@@ -209,7 +209,7 @@ public class ModelTests : AppTest
         Assert.Equal(fov[0], fov[1]);
     }
 
-    /// <summary>Job 10: box select, a tapped structure's buttons, channel jump, layers, turn, pan, zoom, pinch, reset, hide all, back.</summary>
+    /// <summary>Box select, a tapped structure's buttons, channel jump, layers, turn, pan, zoom, pinch, reset, hide all, back.</summary>
     [Fact]
     public void StructuresAnswerTapsAndTheViewTurnsPansAndZooms()
     {
@@ -277,7 +277,7 @@ public class ModelTests : AppTest
         Assert.True(MainManager.mModeRole == null);
     }
 
-    /// <summary>Job 11: the details button opens UI_NodeInfo with the point's (and a channel's) texts; close goes back.</summary>
+    /// <summary>The details button opens UI_NodeInfo with the point's (and a channel's) texts; close goes back.</summary>
     [Fact]
     public void DetailsPageShowsTheStructuresTexts()
     {
@@ -307,7 +307,7 @@ public class ModelTests : AppTest
         Assert.Contains("img_text_title \"主治概要\"", s);
     }
 
-    /// <summary>Job 13: box zoom drawn upward, lettered points, pick and unpick, submit, result, missed points on the model and their details.</summary>
+    /// <summary>Box zoom drawn upward, lettered points, pick and unpick, submit, result, missed points on the model and their details.</summary>
     [Fact]
     public void PointTestPicksScoresAndShowsTheMissedPoints()
     {

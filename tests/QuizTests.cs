@@ -6,7 +6,7 @@ using Xunit;
 
 public class QuizTests : AppTest
 {
-    /// <summary>Job 12: the test menu, chapter list with today's mark, random practice, result, wrong answers.</summary>
+    /// <summary>The test menu, chapter list with today's mark, random practice, result, wrong answers.</summary>
     [Fact]
     public void QuizzesUnlockWhenBoughtThenPracticeScoresAndListsWrongAnswers()
     {

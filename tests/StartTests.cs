@@ -4,7 +4,7 @@ using Xunit;
 
 public class StartTests : AppTest
 {
-    /// <summary>Job 1: the loading screen while the version is checked, then sign-in.</summary>
+    /// <summary>The loading screen while the version is checked, then sign-in.</summary>
     [Fact]
     public void StartChecksTheVersionAndOpensSignIn()
     {
@@ -14,7 +14,7 @@ public class StartTests : AppTest
         Assert.Null(Screen<UI_Loading>());
     }
 
-    /// <summary>Job 1: a failed check hints and tries again; the loading screen ignores the back key.</summary>
+    /// <summary>A failed check hints and tries again; the loading screen ignores the back key.</summary>
     [Fact]
     public void FailedVersionCheckHintsAndRetries()
     {
@@ -28,7 +28,7 @@ public class StartTests : AppTest
         Until(() => Screen<UI_UserLogin>() != null && Posts("Version/GetVersionInfo_by_type") == 1, "the sign-in screen after the retry");
     }
 
-    /// <summary>Job 4: the saved number signs in at the next start, straight to the menu.</summary>
+    /// <summary>The saved number signs in at the next start, straight to the menu.</summary>
     [Fact]
     public void SavedNumberSignsInAtTheNextStart()
     {
@@ -46,7 +46,7 @@ public class UpdateTests : AppTest
 {
     public UpdateTests() : base(9) { }
 
-    /// <summary>Jobs 1 and 2: a newer version opens the prompt with its notes; update opens the download, later goes on.</summary>
+    /// <summary>A newer version opens the prompt with its notes; update opens the download, later goes on.</summary>
     [Fact]
     public void NewerVersionPromptsThenUpdateOrLaterGoesOnToSignIn()
     {
