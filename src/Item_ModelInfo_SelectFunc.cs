@@ -97,7 +97,7 @@ public class Item_ModelInfo_SelectFunc : UIItem
             }
             // Each meridian contributes two nodes: the id itself and the id with "-jm" appended.
             jingluo_list.Add(Data.FindData<DB_Node>(id, true));
-            jingluo_list.Add(Data.FindData<DB_Node>(id+"-jm", true));
+            jingluo_list.Add(Data.FindData<DB_Node>(id + GameConfig.JingXueMaiSuffix, true));
         }
 
         SetTextState(mTextJingLuo, mIsShowJingLuo);
@@ -182,13 +182,13 @@ public class Item_ModelInfo_SelectFunc : UIItem
                 // threshold at which GetTouchGameObject picks through the skin.
                 if (mIsShowQiGuan)
                 {
-                    if (MainManager.mModeRole.m_pifu_alpha > 0.6f)
+                    if (MainManager.mModeRole.m_pifu_alpha > GameConfig.PiFuShowQiGuanAlpha)
                     {
-                        ui_model.mBarPiFu.value = 0.6f;
+                        ui_model.mBarPiFu.value = GameConfig.PiFuShowQiGuanAlpha;
                     }
-                    if (MainManager.mModeRole.m_jirou_alpha > 0.6f)
+                    if (MainManager.mModeRole.m_jirou_alpha > GameConfig.PiFuShowQiGuanAlpha)
                     {
-                        ui_model.mBarJiRou.value = 0.6f;
+                        ui_model.mBarJiRou.value = GameConfig.PiFuShowQiGuanAlpha;
                     }
                 }
                 break;
@@ -198,13 +198,13 @@ public class Item_ModelInfo_SelectFunc : UIItem
                 SetTextState(mTextGuGe, mIsShowGuGe);
                 if (mIsShowGuGe)
                 {
-                    if (MainManager.mModeRole.m_pifu_alpha > 0.6f)
+                    if (MainManager.mModeRole.m_pifu_alpha > GameConfig.PiFuShowQiGuanAlpha)
                     {
-                        ui_model.mBarPiFu.value = 0.6f;
+                        ui_model.mBarPiFu.value = GameConfig.PiFuShowQiGuanAlpha;
                     }
-                    if (MainManager.mModeRole.m_jirou_alpha > 0.6f)
+                    if (MainManager.mModeRole.m_jirou_alpha > GameConfig.PiFuShowQiGuanAlpha)
                     {
-                        ui_model.mBarJiRou.value = 0.6f;
+                        ui_model.mBarJiRou.value = GameConfig.PiFuShowQiGuanAlpha;
                     }
                 }
                 break;
@@ -215,9 +215,9 @@ public class Item_ModelInfo_SelectFunc : UIItem
                 // Muscles only need the skin lowered, not the muscle slider.
                 if (mIsShowJiRou)
                 {
-                    if (MainManager.mModeRole.m_pifu_alpha > 0.6f)
+                    if (MainManager.mModeRole.m_pifu_alpha > GameConfig.PiFuShowQiGuanAlpha)
                     {
-                        ui_model.mBarPiFu.value = 0.6f;
+                        ui_model.mBarPiFu.value = GameConfig.PiFuShowQiGuanAlpha;
                     }
                 }
                 break;

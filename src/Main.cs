@@ -68,11 +68,11 @@ public class Main : MonoBehaviour
     {
 
         Dictionary<string, string> dic = new Dictionary<string, string>();
-        dic.Add("buy_type", "zhenjiu");
+        dic.Add("buy_type", GameConfig.BuyType);
         dic.Add("platform", platform);
-        dic.Add("version", 8.ToString());
+        dic.Add("version", GameConfig.VersionCode.ToString());
 
-        HttpComment.Call("Version/GetVersionInfo_by_type", dic, (dic_resp) =>
+        HttpComment.Call(HttpDef.Http_GetVersionInfo, dic, (dic_resp) =>
         {
             if (!dic_resp.ContainsKey("version"))
             {
@@ -83,7 +83,7 @@ public class Main : MonoBehaviour
                 int version;
                 if (int.TryParse(dic_resp["version"], out version))
                 {
-                    if (8 < version)
+                    if (GameConfig.VersionCode < version)
                     {
                         UI.EnterUI<UI_VersionUpdate>().InitData(dic_resp);
                     }
@@ -128,7 +128,7 @@ public class Main : MonoBehaviour
             dic.Add("type", "zhenjiu");
             dic.Add("dev_num", SystemInfo.deviceUniqueIdentifier);
             dic.Add("username", username);
-            HttpComment.Call("User/AutoLogin", dic, (dic_resp) =>
+            HttpComment.Call(HttpDef.Http_AutoLogin, dic, (dic_resp) =>
             {
                 if (dic_resp.ContainsKey("result"))
                 {

@@ -304,17 +304,17 @@ public class MainManager
     public static bool CheckNodeIsShow(NodeInfo node)
     {
 	        if(node.db_node.Has(NodeType.JiRou)){
-				return mModeRole.m_pifu_alpha<=0.6f&&mModeRole.m_jirou_alpha>0.1f;
+				return mModeRole.m_pifu_alpha<=GameConfig.PiFuShowQiGuanAlpha&&mModeRole.m_jirou_alpha>0.1f;
 
 			}
 			
 			if(node.db_node.Has(NodeType.GuGe)){
 
-				return mModeRole.m_pifu_alpha<=0.6f&&mModeRole.m_guge_alpha>0.1f;
+				return mModeRole.m_pifu_alpha<=GameConfig.PiFuShowQiGuanAlpha&&mModeRole.m_guge_alpha>0.1f;
 			}
 			if(node.db_node.Has(NodeType.QiGuan)){
 
-				return mModeRole.m_pifu_alpha<=0.6f&&mModeRole.m_jirou_alpha<=0.6f&&mModeRole.m_qiguan_alpha>0.1f;
+				return mModeRole.m_pifu_alpha<=GameConfig.PiFuShowQiGuanAlpha&&mModeRole.m_jirou_alpha<=GameConfig.PiFuShowQiGuanAlpha&&mModeRole.m_qiguan_alpha>0.1f;
 			}
 
         if (Tools.GetTouchGameObject(node.GetScreenPos()) != node.gameObject)
@@ -374,7 +374,7 @@ public class MainManager
     /// </summary>
     public static void SetAnchor(Vector3 screen_pos, float camera_scale, bool is_anim = false)
     {
-        screen_pos.z = 120;
+        screen_pos.z = GameConfig.CameraDistance;
         Vector3 position = mObjRole.transform.position;
         position -= Camera.main.ScreenToWorldPoint(screen_pos);
         position.x = 0;
@@ -392,7 +392,7 @@ public class MainManager
                 CheckNodeShow();
                 RefershNodePos();
             });
-            Action.CameraFOVTo(Camera.main.gameObject, Mathf.Clamp(Camera.main.fieldOfView * camera_scale, 1f, 9.6f), 0.15f, (obj) =>
+            Action.CameraFOVTo(Camera.main.gameObject, Mathf.Clamp(Camera.main.fieldOfView * camera_scale, GameConfig.CameraMinFieldView, GameConfig.CameraFieldView), 0.15f, (obj) =>
             {
                 CheckNodeShow();
                 RefershNodePos();
@@ -401,7 +401,7 @@ public class MainManager
         else
         {
             mObjRole.transform.position = position;
-            Camera.main.fieldOfView = Mathf.Clamp(Camera.main.fieldOfView * camera_scale, 1f, 9.6f);
+            Camera.main.fieldOfView = Mathf.Clamp(Camera.main.fieldOfView * camera_scale, GameConfig.CameraMinFieldView, GameConfig.CameraFieldView);
             CheckNodeShow();
             RefershNodePos();
         }
@@ -414,7 +414,7 @@ public class MainManager
     public static void ResetAnchor()
     {
         mObjRole.transform.localPosition = Vector3.zero;
-        Camera.main.fieldOfView = 9.6f;
+        Camera.main.fieldOfView = GameConfig.CameraFieldView;
         CheckNodeShow();
         RefershNodePos();
     }

@@ -79,7 +79,7 @@ public class Tools
         if (Physics.Raycast(__ray, out __hit))
         {
             //治疗状态下皮肤京路碰撞进行二次射线检测
-            if (MainManager.mModeRole.m_pifu_alpha <= 0.6f && MainManager.mModeRole.m_jirou_alpha <= 0.6f)
+            if (MainManager.mModeRole.m_pifu_alpha <= GameConfig.PiFuShowQiGuanAlpha && MainManager.mModeRole.m_jirou_alpha <= GameConfig.PiFuShowQiGuanAlpha)
             {
                 // When skin and muscle alpha are both at or below 0.6 and the skin mesh is hit
                 // first, a second ray is cast so parts under the faded skin can be picked.

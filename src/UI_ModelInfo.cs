@@ -133,31 +133,31 @@ public class UI_ModelInfo : UILayer
             // value fires its listener, which applies the alpha and rechecks node visibility.
             if (is_on && node.db_node.Has(NodeType.QiGuan))
             {
-                if (MainManager.mModeRole.m_pifu_alpha > 0.6f)
+                if (MainManager.mModeRole.m_pifu_alpha > GameConfig.PiFuShowQiGuanAlpha)
                 {
-                    mBarPiFu.value = 0.6f;
+                    mBarPiFu.value = GameConfig.PiFuShowQiGuanAlpha;
                 }
-                if (MainManager.mModeRole.m_jirou_alpha > 0.6f)
+                if (MainManager.mModeRole.m_jirou_alpha > GameConfig.PiFuShowQiGuanAlpha)
                 {
-                    mBarJiRou.value = 0.6f;
+                    mBarJiRou.value = GameConfig.PiFuShowQiGuanAlpha;
                 }
             }
             else if (is_on && node.db_node.Has(NodeType.GuGe))
             {
-                if (MainManager.mModeRole.m_pifu_alpha > 0.6f)
+                if (MainManager.mModeRole.m_pifu_alpha > GameConfig.PiFuShowQiGuanAlpha)
                 {
-                    mBarPiFu.value = 0.6f;
+                    mBarPiFu.value = GameConfig.PiFuShowQiGuanAlpha;
                 }
-                if (MainManager.mModeRole.m_jirou_alpha > 0.6f)
+                if (MainManager.mModeRole.m_jirou_alpha > GameConfig.PiFuShowQiGuanAlpha)
                 {
-                    mBarJiRou.value = 0.6f;
+                    mBarJiRou.value = GameConfig.PiFuShowQiGuanAlpha;
                 }
             }
             else if (is_on && node.db_node.Has(NodeType.JiRou))
             {
-                if (MainManager.mModeRole.m_pifu_alpha > 0.6f)
+                if (MainManager.mModeRole.m_pifu_alpha > GameConfig.PiFuShowQiGuanAlpha)
                 {
-                    mBarPiFu.value = 0.6f;
+                    mBarPiFu.value = GameConfig.PiFuShowQiGuanAlpha;
                 }
             }
             node.SetSelectState(is_on);
@@ -822,7 +822,7 @@ public class UI_ModelInfo : UILayer
             }
             mEventList.RemoveAt(0);
 
-            if (Time.realtimeSinceStartup > __time + 0.05f)
+            if (Time.realtimeSinceStartup > __time + GameConfig.WaitTime)
             {
                 break;
             }
@@ -1239,14 +1239,14 @@ public class UI_ModelInfo : UILayer
             _move_rang += pos.sqrMagnitude;
             // Drag deltas are scaled to a 640-unit-high reference canvas. The same factor is used
             // for the settings panel and for point-button placement.
-            mBtnFunc.transform.localPosition += pos * 640 / Screen.height;
+            mBtnFunc.transform.localPosition += pos * GameConfig.UI_Height / Screen.height;
         }, null);
 
 
         mBtnFuncSelect.gameObject.AddComponent<Event_Drag>().AddCall((pos) => { _move_rang = 0; }, (pos) =>
         {
             _move_rang += pos.sqrMagnitude;
-            mBtnFuncSelect.transform.localPosition += pos * 640 / Screen.height;
+            mBtnFuncSelect.transform.localPosition += pos * GameConfig.UI_Height / Screen.height;
         }, null);
     }
 
@@ -1417,7 +1417,7 @@ public class UI_ModelInfo : UILayer
         {
             // Mouse position in 640-reference units, snapped to whole units and shifted 125 to the
             // right of the cursor.
-            __pos = Input.mousePosition * 640 / Screen.height;
+            __pos = Input.mousePosition * GameConfig.UI_Height / Screen.height;
             __pos.x = (int)__pos.x + 125;
             __pos.y = (int)__pos.y;
 
@@ -1431,7 +1431,7 @@ public class UI_ModelInfo : UILayer
             }
             else if (__pre_node.db_node.Has(NodeType.JingXueMai))
             {
-                show_goto = !MainManager.IsShow(__pre_node.db_node.ID + "-jm");
+                show_goto = !MainManager.IsShow(__pre_node.db_node.ID + GameConfig.JingXueMaiSuffix);
             }
 
             if (show_goto)
@@ -1647,7 +1647,7 @@ public class UI_ModelInfo : UILayer
                 {
                     if (__pre_node.db_node.Has(NodeType.JingXueMai))
                     {
-                        var list = NodeManager.FindNode(__pre_node.db_node.ID + "-jm");
+                        var list = NodeManager.FindNode(__pre_node.db_node.ID + GameConfig.JingXueMaiSuffix);
                         if (list.Count > 0)
                         {
                             var node = list[0].GetComponent<NodeInfo>();
@@ -1781,7 +1781,7 @@ public class UI_ModelInfo : UILayer
                     MouseManager.Enabled = false;
                 }, (pos) =>
                 {
-                    obj.transform.localPosition += pos * 640 / Screen.height;
+                    obj.transform.localPosition += pos * GameConfig.UI_Height / Screen.height;
                 }, (pos) =>
                 {
                     MouseManager.Enabled = true;

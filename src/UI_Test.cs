@@ -114,7 +114,7 @@ public class UI_Test : UILayer
             mTextKey.gameObject.SetActive(true);
             // Key is 1-based, so Key 1 shows "A". Key must be between 1 and 7, or the index goes
             // out of range.
-            mTextKey.text = string.Format("{0}{1}", DB_Text.GetText("120"), "ABCDEFG"[mQuestList[mCurIndex].Key - 1]);
+            mTextKey.text = string.Format("{0}{1}", DB_Text.GetText("120"), TestManager.Keys[mQuestList[mCurIndex].Key - 1]);
 
             mTextBtnLook.text = DB_Text.GetText("122");
         }

@@ -198,7 +198,7 @@ public class UI_TestShowErrorXueWei : UILayer {
                 // Screen pixels are scaled to the UI's 640-unit reference height so the button
                 // follows the finger at any resolution; 10 pixels on a 1280-high screen moves it 5
                 // units.
-                mBtnFunc.transform.localPosition += pos * 640f / Screen.height;
+                mBtnFunc.transform.localPosition += pos * GameConfig.UI_Height / Screen.height;
             },
             null
             );
@@ -208,7 +208,7 @@ public class UI_TestShowErrorXueWei : UILayer {
             (pos) => { _move_rang = 0; },
             (pos) => {
                 _move_rang += pos.sqrMagnitude;
-                mBtnFuncSelect.transform.localPosition += pos * 640f / Screen.height;
+                mBtnFuncSelect.transform.localPosition += pos * GameConfig.UI_Height / Screen.height;
             },
             null
             );
@@ -397,7 +397,7 @@ public class UI_TestShowErrorXueWei : UILayer {
                 obj.AddComponent<Event_Drag>().AddCall((pos) => {
                     MouseManager.Enabled = false;
                 }, (pos) => {
-                    obj.transform.localPosition += pos * 640f / Screen.height;
+                    obj.transform.localPosition += pos * GameConfig.UI_Height / Screen.height;
                 }, (pos) => {
                     MouseManager.Enabled = true;
                 });

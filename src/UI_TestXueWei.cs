@@ -356,13 +356,13 @@ public class UI_TestXueWei : UILayer
                 _move_rang += pos.sqrMagnitude;
                 // Screen pixels are scaled to a 640-unit-high canvas. For example, on a 1280-pixel
                 // screen a 10-pixel drag moves the button 5 units.
-                mBtnFunc.transform.localPosition += pos * 640 / Screen.height;
+                mBtnFunc.transform.localPosition += pos * GameConfig.UI_Height / Screen.height;
             }, null);
         mBtnFuncSelect.gameObject.AddComponent<Event_Drag>().AddCall((pos) => { _move_rang = 0; },
             (pos) =>
             {
                 _move_rang += pos.sqrMagnitude;
-                mBtnFuncSelect.transform.localPosition += pos * 640 / Screen.height;
+                mBtnFuncSelect.transform.localPosition += pos * GameConfig.UI_Height / Screen.height;
             }, null);
     }
 
@@ -591,7 +591,7 @@ public class UI_TestXueWei : UILayer
                     MouseManager.Enabled = false;
                 }, (pos)=> 
                 {
-                    obj.transform.localPosition += pos * 640 / Screen.height;
+                    obj.transform.localPosition += pos * GameConfig.UI_Height / Screen.height;
                 }, (pos) => 
                 {
                     MouseManager.Enabled = true;

@@ -92,7 +92,7 @@ public class UI_UserLogin : UILayer
         dic_req.Add("username", username);
 
 
-        HttpComment.Call("User/GetCode", dic_req,
+        HttpComment.Call(HttpDef.Http_UserGetCode, dic_req,
             (Dictionary<string, string> dic_resp) =>
             {
                 if(dic_resp.ContainsKey("result"))
@@ -131,7 +131,7 @@ public class UI_UserLogin : UILayer
         dic_req.Add("dev_num", SystemInfo.deviceUniqueIdentifier);
         dic_req.Add("username", username);
         dic_req.Add("code", password);
-        HttpComment.Call("User/Login", dic_req,
+        HttpComment.Call(HttpDef.Http_Login, dic_req,
             (Dictionary<string, string> dic_resp) =>
             {
                 // A "result" key means the login was refused; its text is shown and nothing is

@@ -46,8 +46,8 @@ public class Host
         // The UI root: a screen-space canvas scaled to a 640-high layout, centred on the screen.
         host.Canvas = new GameObject("Canvas_UI");
         RectTransform rt = host.Canvas.AddComponent<RectTransform>();
-        float scale = Screen.height / 640f;
-        rt.sizeDelta = new Vector2(Screen.width / scale, 640);
+        float scale = (float)Screen.height / GameConfig.UI_Height;
+        rt.sizeDelta = new Vector2(Screen.width / scale, GameConfig.UI_Height);
         rt.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         rt.localScale = Vector3.one * scale;
 
@@ -58,8 +58,8 @@ public class Host
         host.CameraObject = new GameObject("Main Camera");
         host.CameraObject.tag = "MainCamera";
         Camera camera = host.CameraObject.AddComponent<Camera>();
-        camera.fieldOfView = 9.6f;
-        host.CameraObject.transform.position = new Vector3(-120, 0, 0);
+        camera.fieldOfView = GameConfig.CameraFieldView;
+        host.CameraObject.transform.position = new Vector3(-GameConfig.CameraDistance, 0, 0);
         host.CameraObject.transform.rotation = Quaternion.LookRotation(Vector3.right);
 
         host.MainObject = new GameObject("Main");
