@@ -17,11 +17,11 @@ public class EffectManager
     {
         GameObject objTemp;
         if (mDicEffect.ContainsKey(path)) {
-            objTemp = UnityEngine.Object.Instantiate(mDicEffect[path]) as GameObject;
+            objTemp = UnityEngine.Object.Instantiate(mDicEffect[path]);
         } else {
             GameObject obj = Resources.Load<GameObject>(path);
             mDicEffect.Add(path, obj);
-            objTemp = UnityEngine.Object.Instantiate(obj) as GameObject;
+            objTemp = UnityEngine.Object.Instantiate(obj);
         }
 		objTemp.SetActive(true);
         objTemp.transform.SetParent(parent);

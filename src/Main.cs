@@ -25,8 +25,8 @@ public class Main : MonoBehaviour
 
     private void Start()
     {
-        MainManager.mObjRole = GameObject.Find("role_mode").gameObject;
-		MainManager.mObjRoleParent = (MainManager.mObjRole.transform.FindChild("change_mode")).gameObject;
+        MainManager.mObjRole = GameObject.Find("role_mode");
+		MainManager.mObjRoleParent = MainManager.mObjRole.transform.FindChild("change_mode").gameObject;
         MouseManager.InitData();
         Tools.InitData(UI.EnterUI<UI_Message>());
         UI.mUIList.Clear();

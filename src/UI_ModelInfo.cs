@@ -360,7 +360,7 @@ public class UI_ModelInfo : UILayer
 
         // Content is 20 px taller than the rows (10 top margin plus 10 spare) but never shorter
         // than the viewport. Example: 3 rows of 60 give max(200, viewport height).
-        max.y = Mathf.Max(20 - (float)height, mScrollView.GetComponent<RectTransform>().rect.height);
+        max.y = Mathf.Max(20 - height, mScrollView.GetComponent<RectTransform>().rect.height);
 
         mScrollView.content.offsetMax = max;
         mScrollView.content.offsetMin = Vector2.zero;
@@ -741,7 +741,7 @@ public class UI_ModelInfo : UILayer
 
         var max = mScrollView.content.offsetMax;
 
-        max.y = Mathf.Max(20 - (float)height, mScrollView.GetComponent<RectTransform>().rect.height);
+        max.y = Mathf.Max(20 - height, mScrollView.GetComponent<RectTransform>().rect.height);
 
         mScrollView.content.offsetMax = max;
         mScrollView.content.offsetMin = Vector2.zero;
@@ -979,7 +979,7 @@ public class UI_ModelInfo : UILayer
 
                 var max = mScrollView.content.offsetMax;
 
-                max.y = Mathf.Max(20 - (float)height, mScrollView.GetComponent<RectTransform>().rect.height);
+                max.y = Mathf.Max(20 - height, mScrollView.GetComponent<RectTransform>().rect.height);
 
                 mScrollView.content.offsetMax = max;
                 mScrollView.content.offsetMin = Vector2.zero;
@@ -1290,7 +1290,7 @@ public class UI_ModelInfo : UILayer
         mIsShowList = true;
         if (is_anim)
         {
-            Action.MoveTo(mObjListInfo.gameObject, new Vector3(0, 0, 0), 0.2f);
+            Action.MoveTo(mObjListInfo, new Vector3(0, 0, 0), 0.2f);
             Action.MoveTo(mBtnShowList.gameObject, new Vector3(-95, 625, 0), 0.2f);
         }
         else
@@ -1310,7 +1310,7 @@ public class UI_ModelInfo : UILayer
         mIsShowList = false;
         if (is_anim)
         {
-            Action.MoveTo(mObjListInfo.gameObject, new Vector3(-330, 0, 0), 0.2f);
+            Action.MoveTo(mObjListInfo, new Vector3(-330, 0, 0), 0.2f);
             Action.MoveTo(mBtnShowList.gameObject, new Vector3(0, 625, 0), 0.2f);
         }
         else

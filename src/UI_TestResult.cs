@@ -9,18 +9,18 @@ using UnityEngine.UI;
 /// </summary>
 public class UI_TestResult : UILayer
 {
-    public UnityEngine.UI.Text mTextScore;
-    public UnityEngine.UI.Text mTextResult;
+    public Text mTextScore;
+    public Text mTextResult;
 
     //查看错误项
-    public UnityEngine.UI.Button mBtnShowError;
+    public Button mBtnShowError;
 
     //关闭
-    public UnityEngine.UI.Button mBtnClose;
+    public Button mBtnClose;
 
     //评星
-    public UnityEngine.UI.Image[] mImgStars = new UnityEngine.UI.Image[3];
-    public UnityEngine.UI.Text mTextTitle;
+    public Image[] mImgStars = new Image[3];
+    public Text mTextTitle;
 
     //题目答案
     public List<DB_Test> mQuestList;

@@ -105,7 +105,7 @@ public class UI_TestShowErrorXueWei : UILayer {
         // screen height, whichever way the drag goes. Dragging from y=700 to y=400 on a
         // 1080-pixel screen gives 300/1080, about 0.28. Cancel runs first so the line is destroyed
         // before the view changes.
-        MainManager.SetAnchor((Vector3)((mSelectPos + pos) / 2f), Mathf.Abs(mSelectPos.y - pos.y) / Screen.height, false);
+        MainManager.SetAnchor((mSelectPos + pos) / 2f, Mathf.Abs(mSelectPos.y - pos.y) / Screen.height, false);
     }
 
     // 取消选中

@@ -182,7 +182,7 @@ public class UI_TestXueWei : UILayer
             txt.fontSize = 18;
         }
         img.sprite = s_img;
-        (img.rectTransform).sizeDelta = new Vector2(s_img.rect.width, s_img.rect.height);
+        img.rectTransform.sizeDelta = new Vector2(s_img.rect.width, s_img.rect.height);
     }
 
     public Vector2 mSelectPos;
@@ -310,7 +310,7 @@ public class UI_TestXueWei : UILayer
     public void SelectXueWei(NodeInfo node)
     {
         List<NodeInfo> listInfo;
-        var list = new List<DB_Node>();
+        List<DB_Node> list;
         if (mDicAnswer.TryGetValue(mCurIndex, out list))
         {
             if (list.Contains(node.db_node))

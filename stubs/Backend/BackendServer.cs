@@ -135,9 +135,8 @@ public class BackendServer : IDisposable
                     { "down_url", "https://www.anatomy-model.example/download/zhenjiu_" + (f["platform"] ?? "pc") + "_" + version },
                 };
             case "User/GetCode":
-                long tel;
                 // The app asks for 11 or more characters that parse as a whole number; here only digits pass.
-                if (user.Length < 11 || !long.TryParse(user, NumberStyles.None, CultureInfo.InvariantCulture, out tel))
+                if (user.Length < 11 || !long.TryParse(user, NumberStyles.None, CultureInfo.InvariantCulture, out _))
                     return Refuse("手机号码格式错误");
                 code = random.Next(100000, 1000000).ToString();
                 codes[user] = code;
