@@ -168,17 +168,17 @@ public class Item_Model_Node : UIItem {
 	/// <summary>
 	/// Set by a long press so the click fired on release does not toggle the row again.
 	/// </summary>
-	private bool is_record = false;
+	private bool is_long_pressed = false;
 
 	public void LateUpdate()
 	{
-		if (is_record)
+		if (is_long_pressed)
 		{
             // The flag clears once the mouse button is released or the first touch ends or is
             // cancelled.
             if (Input.GetMouseButtonUp(0) || (Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)))
 			{
-				is_record = false;
+				is_long_pressed = false;
 			}
 		}
 	}
@@ -190,7 +190,7 @@ public class Item_Model_Node : UIItem {
 		switch (name)
 		{
 			case "img_state":
-				if (is_record)
+				if (is_long_pressed)
 				{
 					return;
 				}
@@ -274,7 +274,7 @@ public class Item_Model_Node : UIItem {
 		{
 			return;
 		}
-		is_record = true;
+		is_long_pressed = true;
 		// A long press only ever selects, never deselects. It then focuses on the first scene
 		// object found for the node.
 		if(!mIsSelect)
@@ -282,10 +282,10 @@ public class Item_Model_Node : UIItem {
 			this.SetSelectState(true);
 			MainManager.ShowNode(db_node, false);
 		}
-		List<GameObject> tfList = NodeManager.FindNode(db_node.ID);
-		if (tfList.Count > 0)
+		List<GameObject> obj_list = NodeManager.FindNode(db_node.ID);
+		if (obj_list.Count > 0)
 		{
-			MainManager.LocationNode(tfList[0].GetComponent<NodeInfo>());
+			MainManager.LocationNode(obj_list[0].GetComponent<NodeInfo>());
 		}
 	}
 	#endregion

@@ -348,15 +348,15 @@ public class MainManager
             return;
         }
 
-        Quaternion quaternion = mObjRole.transform.rotation;
+        Quaternion rotation = mObjRole.transform.rotation;
         Vector3 euler = mModeRole.transform.localEulerAngles;
 
         mObjRole.transform.rotation = Quaternion.identity;
-        float[] floats = new float[]{ 0, 180, 90, 270, 45, 315, 135, 225, 30, 210, 120, 300, 60, 240, 150, 330 };
+        float[] angles = new float[]{ 0, 180, 90, 270, 45, 315, 135, 225, 30, 210, 120, 300, 60, 240, 150, 330 };
 
-        for (int i = 0; i < floats.Length; i++)
+        for (int i = 0; i < angles.Length; i++)
         {
-            mModeRole.transform.localEulerAngles = new Vector3(0, floats[i], 0);
+            mModeRole.transform.localEulerAngles = new Vector3(0, angles[i], 0);
             if (CheckNodeIsShow(node))
             {
                 SetAnchor(node.GetScreenPos(), 1 / Camera.main.fieldOfView, true);
@@ -364,7 +364,7 @@ public class MainManager
             }
         }
 
-        mObjRole.transform.rotation = quaternion;
+        mObjRole.transform.rotation = rotation;
         mModeRole.transform.localEulerAngles = euler;
 
     }

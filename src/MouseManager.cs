@@ -15,8 +15,8 @@ public class MouseManager
     /// Pinch baseline distance in pixels; -1 (any value &lt;= 0) means no two-finger gesture is in
     /// progress.
     /// </summary>
-    static float __range = -1;
-    static Vector2 __two_pos;
+    static float __pinch_distance = -1;
+    static Vector2 __pinch_center;
 
     /// <summary>
     /// 是否旋转
@@ -62,15 +62,15 @@ public class MouseManager
 
             // First frame of a two-finger gesture: record the baseline distance, reset the
             // histories and store the midpoint so later frames have deltas.
-            if (__range<=0)
+            if (__pinch_distance<=0)
             {
-                __range = Vector3.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);
+                __pinch_distance = Vector3.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);
                 __touch_list_1.Clear();
                 __touch_list_2.Clear();
 
                 __touch_list_1.Add(Input.GetTouch(0).position);
                 __touch_list_2.Add(Input.GetTouch(1).position);
-                __two_pos = (__touch_list_1[0] + __touch_list_2[0]) / 2;
+                __pinch_center = (__touch_list_1[0] + __touch_list_2[0]) / 2;
             }
             else
             {
@@ -93,7 +93,7 @@ public class MouseManager
                 if (Vector2.Angle(pos1 - __touch_list_1[0], pos2 - __touch_list_2[0]) < 30)
                 {
                     //移动
-                    Move((pos1 + pos2) / 2 - __two_pos);
+                    Move((pos1 + pos2) / 2 - __pinch_center);
 
                     //触发
                     if (event_change != null) event_change();
@@ -102,14 +102,14 @@ public class MouseManager
                 {
                     //缩放 
                     SetCameraFOV(Input.mousePosition, Camera.main.fieldOfView /
-                   Vector3.Distance(pos1, pos2) * __range);
+                   Vector3.Distance(pos1, pos2) * __pinch_distance);
                 }
 
 
                 // Update the midpoint and distance every frame, so pan and zoom use per-frame
                 // deltas rather than totals since the gesture began.
-                __two_pos = (pos1 + pos2) / 2;
-                __range = Vector3.Distance(pos1, pos2);
+                __pinch_center = (pos1 + pos2) / 2;
+                __pinch_distance = Vector3.Distance(pos1, pos2);
             }
 
             return;
@@ -118,9 +118,9 @@ public class MouseManager
         {
             // Releasing to fewer than two fingers ends the pinch; the next two-finger touch will
             // set a fresh baseline.
-            if (__range > 0)
+            if (__pinch_distance > 0)
             {
-                __range = -1;
+                __pinch_distance = -1;
             }
         }
 

@@ -48,7 +48,7 @@ public class NodeInfo : MonoBehaviour
     /// <summary>
     /// 是否有特效 (高亮)
     /// </summary>
-    public bool IsGightLight
+    public bool IsHighLight
     {
         get { return mObjEffect != null; }
     }
@@ -240,7 +240,7 @@ public class NodeInfo : MonoBehaviour
         if (mItemName == null && ui != null)
         {
             mItemUI = ui;
-            List<Transform> list = Tools.GetTrandomChilds(ui.transform, "item_content");
+            List<Transform> list = Tools.GetTransformChilds(ui.transform, "item_content");
             mItemName = ui.AddItem<Item_NodeInfo>(MainManager.mItemNameInfo, list.Count > 0 ? list[0] : ui.transform);
             mItemName.InitData(this);
             mItemName.SetRuZhenInfo(mRuZhen);

@@ -30,17 +30,17 @@ public class TestColl : MonoBehaviour
 
     public void OnCollisionEnter(Collision collision)
     {
-        string obj = collision.gameObject.name;
-        if (obj == "model_main")
+        string obj_name = collision.gameObject.name;
+        if (obj_name == "model_main")
         {
             return;
         }
-        if (obj.StartsWith("Muscular_"))
+        if (obj_name.StartsWith("Muscular_"))
         {
             return;
         }
         // Needle-to-needle contacts are not counted.
-        if (obj.StartsWith("ss_zhen_"))
+        if (obj_name.StartsWith("ss_zhen_"))
         {
             return;
         }
@@ -52,16 +52,16 @@ public class TestColl : MonoBehaviour
 
     public void OnCollisionExit(Collision collision)
     {
-        string obj = collision.gameObject.name;
-        if (obj == "model_main")
+        string obj_name = collision.gameObject.name;
+        if (obj_name == "model_main")
         {
             return;
         }
-        if (obj.StartsWith("Muscular_"))
+        if (obj_name.StartsWith("Muscular_"))
         {
             return;
         }
-        if (obj.StartsWith("ss_zhen_"))
+        if (obj_name.StartsWith("ss_zhen_"))
         {
             return;
         }

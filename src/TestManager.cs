@@ -83,15 +83,15 @@ public class TestManager
     public static List<TestXueWeiInfo> GetXueWeiQuest(int count)
     {
         //所有的穴位
-        List<DB_Node> dbxuewei_list = Data.GetData<DB_Node>();
+        List<DB_Node> node_list = Data.GetData<DB_Node>();
 
         List<DB_Node> all_list = new List<DB_Node>();
 
-        for (int i = 0; i < dbxuewei_list.Count; i++)
+        for (int i = 0; i < node_list.Count; i++)
         {
-            if (dbxuewei_list[i].Has(NodeType.XueWei))
+            if (node_list[i].Has(NodeType.XueWei))
             {
-                all_list.Add(dbxuewei_list[i]);
+                all_list.Add(node_list[i]);
             }
         }
 
@@ -114,7 +114,7 @@ public class TestManager
         List<TestXueWeiInfo> quest_list = new List<TestXueWeiInfo>();
 
         TestXueWeiInfo info;
-        DB_Node db_xuewei;
+        DB_Node wrong_node;
 
         for (int i = 0; i < ret_list.Count; i++)
         {
@@ -133,10 +133,10 @@ public class TestManager
                 //添加三个错误的
                 do
                 {
-                    db_xuewei = all_list[Random.Range(0, all_list.Count)];
-                } while (info.mNodeList.Contains(db_xuewei));
+                    wrong_node = all_list[Random.Range(0, all_list.Count)];
+                } while (info.mNodeList.Contains(wrong_node));
 
-                info.mNodeList.Add(db_xuewei);
+                info.mNodeList.Add(wrong_node);
             }
 
             quest_list.Add(info);         

@@ -119,14 +119,14 @@ public class Tools
     /// Collects every transform in the subtree, including tf itself, whose name matches, in
     /// depth-first order. The list is empty when none match.
     /// </summary>
-    public static List<Transform> GetTrandomChilds(Transform tf, string name)
+    public static List<Transform> GetTransformChilds(Transform tf, string name)
     {
         List<Transform> list = new List<Transform>();
-        __get_trandom_childs(tf, name, list);
+        __get_transform_childs(tf, name, list);
         return list;
     }
 
-    public static void __get_trandom_childs(Transform tf, string name, List<Transform> list)
+    public static void __get_transform_childs(Transform tf, string name, List<Transform> list)
     {
         if (tf.name == name)
         {
@@ -134,7 +134,7 @@ public class Tools
         }
         for (int i = 0; i < tf.childCount; i++)
         {
-            __get_trandom_childs(tf.GetChild(i), name, list);
+            __get_transform_childs(tf.GetChild(i), name, list);
         }
     }
 

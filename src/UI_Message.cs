@@ -12,13 +12,13 @@ public class UI_Message : UILayer
     {
         // Only the newest five hints are placed. The newest sits at y 100 and each older one sits
         // 39 higher, so the third newest goes to y 178.
-        var __count = mItemList.Count - 1;
+        var last = mItemList.Count - 1;
 
-        for(var __i = 0; __i < 5; __i++)
+        for(var i = 0; i < 5; i++)
         {
-            if(__count >= __i)
+            if(last >= i)
             {
-                Action.MoveTo(mItemList[__count - __i].gameObject, new Vector3(0, 39 * __i + 100), 0.3f);
+                Action.MoveTo(mItemList[last - i].gameObject, new Vector3(0, 39 * i + 100), 0.3f);
             }
         }
     }
@@ -28,21 +28,21 @@ public class UI_Message : UILayer
     /// </summary>
     public void MessageHint(string msg, Color color)
     {
-        var __item = AddItem<Item_Message>(mItemMsg, transform);
-        __item.InitData(msg, color);
-        mItemList.Add(__item);
+        var item = AddItem<Item_Message>(mItemMsg, transform);
+        item.InitData(msg, color);
+        mItemList.Add(item);
 
         // A new hint starts at 0.6 scale, grows to 1.05 in 0.25 s, then settles to 1. The null
         // check covers a hint destroyed before the delay ends.
-        __item.transform.localScale = new Vector3(0.6f,0.6f);
-        __item.transform.localPosition = new Vector3(0,80);
+        item.transform.localScale = new Vector3(0.6f,0.6f);
+        item.transform.localPosition = new Vector3(0,80);
 
-        Action.ScaleTo(__item.gameObject, new Vector3(1.05f,1.05f), 0.25f);
+        Action.ScaleTo(item.gameObject, new Vector3(1.05f,1.05f), 0.25f);
         TimeManager.DelayExecute(this, 0.25f, () =>
         {
-            if(__item != null)
+            if(item != null)
             {
-                Action.ScaleTo(__item.gameObject, Vector3.one, 0.05f);
+                Action.ScaleTo(item.gameObject, Vector3.one, 0.05f);
             }
         });
 
@@ -53,17 +53,17 @@ public class UI_Message : UILayer
     {
         // The loop runs backward so RemoveAt does not skip items. In the last second of life,
         // alpha equals the time left, which fades the hint out.
-        for(var __i = mItemList.Count - 1; __i >= 0; __i--)
+        for(var i = mItemList.Count - 1; i >= 0; i--)
         {
-            mItemList[__i].mExistsTime -= Time.deltaTime;
-            if(mItemList[__i].mExistsTime <= 0)
+            mItemList[i].mExistsTime -= Time.deltaTime;
+            if(mItemList[i].mExistsTime <= 0)
             {
-                Destroy(mItemList[__i].gameObject);
-                mItemList.RemoveAt(__i);
+                Destroy(mItemList[i].gameObject);
+                mItemList.RemoveAt(i);
             }
-            else if(mItemList[__i].mExistsTime <= 1)
+            else if(mItemList[i].mExistsTime <= 1)
             {
-                mItemList[__i].SetAlpha(mItemList[__i].mExistsTime);
+                mItemList[i].SetAlpha(mItemList[i].mExistsTime);
             }
         }
     }

@@ -31,7 +31,7 @@ public class UI_ModelInfo : UILayer
     /// <summary>
     /// Disease row whose arrow is expanded. Only one row stays expanded at a time.
     /// </summary>
-    private Item_Model_Node _pre_node;
+    private Item_Model_Node _expanded_node;
 
 
     /// <summary>
@@ -191,11 +191,11 @@ public class UI_ModelInfo : UILayer
             if (is_on)
             {
                 // Collapse the previously expanded sub-type so only one is open.
-                if (_pre_node != null && _pre_node != node)
+                if (_expanded_node != null && _expanded_node != node)
                 {
-                    _pre_node.SetArrow(false);
+                    _expanded_node.SetArrow(false);
                 }
-                _pre_node = node;
+                _expanded_node = node;
             }
             // SortList resets the content offsets. Keeping the scroll position around it stops the
             // list jumping back when a row expands.
@@ -305,22 +305,22 @@ public class UI_ModelInfo : UILayer
         mPreSelectType = mCurSelectType;
         mCurSelectType = NodeType.BuWeiXiangQing;
 
-        var itembuwei = this.AddItem<Item_Model_Node>(mItemMenuBack,mScrollView.content);
+        var item = this.AddItem<Item_Model_Node>(mItemMenuBack,mScrollView.content);
         // The back row's type depends on the region kind, so the back entry returns to the
         // ear-point, extra-point or regional list this region came from.
         switch (buwei.Type)
         {
             case BuWeiType.ErXue:
-                itembuwei.InitData(NodeType.ErXue, OnSelectType, DB_Text.GetText("2"));
+                item.InitData(NodeType.ErXue, OnSelectType, DB_Text.GetText("2"));
                 break;
             case BuWeiType.QiXue:
-                itembuwei.InitData(NodeType.JingWaiXue, OnSelectType, DB_Text.GetText("2"));
+                item.InitData(NodeType.JingWaiXue, OnSelectType, DB_Text.GetText("2"));
                 break;
             default:
-                itembuwei.InitData(NodeType.FenBuQuXue, OnSelectType, DB_Text.GetText("2"));
+                item.InitData(NodeType.FenBuQuXue, OnSelectType, DB_Text.GetText("2"));
                 break;
         }
-        mNodeList.Add(itembuwei);
+        mNodeList.Add(item);
 
         mTextFindPath.text = string.Format("/{0}", buwei.Name);
 
@@ -335,16 +335,16 @@ public class UI_ModelInfo : UILayer
             // A point can appear under several regions.
             if (datalist[i].BuWei.Contains(buwei.BuWei))
             {
-                itembuwei = this.AddItem<Item_Model_Node>(mItemNodeXueWei,mScrollView.content);
-                itembuwei.InitData(datalist[i], OnSelectNode);
-                mNodeList.Add(itembuwei);
+                item = this.AddItem<Item_Model_Node>(mItemNodeXueWei,mScrollView.content);
+                item.InitData(datalist[i], OnSelectNode);
+                mNodeList.Add(item);
             }
         }
-        // itembuwei now refers to the last row added, and that row hides its trailing connector
+        // item now refers to the last row added, and that row hides its trailing connector
         // line.
-        if (itembuwei != null)
+        if (item != null)
         {
-            itembuwei.SetShowLine(false);
+            item.SetShowLine(false);
         }
         RefershNodeSize();
         // Stacks rows from the top. Each row's centre sits half its height below the running
@@ -402,19 +402,19 @@ public class UI_ModelInfo : UILayer
     public void ShowXueWei(DB_Node db_node)
     {
         Item_Model_Node item = null;
-        GameObject obj;
+        GameObject row_template;
         if (db_node != null)
         {
             mTextFindPath.text = string.Format("/{0}", db_node.Name);
             item = this.AddItem<Item_Model_Node>(mItemNodeMaiLuo,mScrollView.content);
             item.InitData(db_node, OnSelectNode);
             mNodeList.Add(item);
-            obj = mItemNodeXueWei;
+            row_template = mItemNodeXueWei;
         }
         else
         {
             mTextFindPath.text = "/" + GameConfig.GetTypeName(NodeType.XueWei);
-            obj = mItemNodeInfo;
+            row_template = mItemNodeInfo;
         }
         // Cleared so the line hiding below applies only to the last point row, not to the header.
         item = null;
@@ -424,7 +424,7 @@ public class UI_ModelInfo : UILayer
             for (int i = 0; i < db_node.XueWei.Count; i++)
             {
                 var node = Data.FindData<DB_Node>(db_node.XueWei[i]);
-                item = this.AddItem<Item_Model_Node>(obj,mScrollView.content);
+                item = this.AddItem<Item_Model_Node>(row_template,mScrollView.content);
                 item.InitData(node, OnSelectNode);
                 mNodeList.Add(item);
             }
@@ -432,14 +432,14 @@ public class UI_ModelInfo : UILayer
         else
         {
             var list = Data.GetData<DB_Node>();
-            var enode_list = new List<Item_Model_Node>();
+            var header_item_list = new List<Item_Model_Node>();
 
             // Extra header row added before the loop and filled after it with the collected rows.
-            Item_Model_Node eitem = null;
+            Item_Model_Node header_item = null;
             if (db_node != null)
             {
-                eitem = this.AddItem<Item_Model_Node>(obj,mScrollView.content);
-                mNodeList.Add(eitem);
+                header_item = this.AddItem<Item_Model_Node>(row_template,mScrollView.content);
+                mNodeList.Add(header_item);
             }
 
 
@@ -450,17 +450,17 @@ public class UI_ModelInfo : UILayer
                     // ID prefix match links points to their channel.
                     if (db_node == null || list[i].ID.StartsWith(db_node.ID))
                     {
-                        item = this.AddItem<Item_Model_Node>(obj,mScrollView.content);
+                        item = this.AddItem<Item_Model_Node>(row_template,mScrollView.content);
                         item.InitData(list[i], OnSelectNode);
                         mNodeList.Add(item);
-                        enode_list.Add(item);
+                        header_item_list.Add(item);
                     }
                 }
             }
 
-            if (eitem != null)
+            if (header_item != null)
             {
-                eitem.InitData(enode_list, OnSelectNode);
+                header_item.InitData(header_item_list, OnSelectNode);
             }
         }
 
@@ -538,19 +538,19 @@ public class UI_ModelInfo : UILayer
     public void ShowJiBing(DB_JiBingBuWei db_buwei)
     {
         mTextFindPath.text = string.Format("/{0}", db_buwei.Name);
-        var ditlist = Data.GetData<DB_JiBing>();
-        for (int i = 0; i < ditlist.Count; i++)
+        var jibinglist = Data.GetData<DB_JiBing>();
+        for (int i = 0; i < jibinglist.Count; i++)
         {
-            if (ditlist[i].Type == 1 && ditlist[i].BuWei == db_buwei.ID)
+            if (jibinglist[i].Type == 1 && jibinglist[i].BuWei == db_buwei.ID)
             {
                 var item = this.AddItem<Item_Model_Node>(mItemNodeInfo, mScrollView.content);
-                if (ditlist[i].ChildList.Count > 0)
+                if (jibinglist[i].ChildList.Count > 0)
                 {
-                    item.InitData(ditlist[i], OnSelectJiBing);
+                    item.InitData(jibinglist[i], OnSelectJiBing);
                 }
                 else
                 {
-                    item.InitData(ditlist[i], OnSelectJiBingZhengZhuang);
+                    item.InitData(jibinglist[i], OnSelectJiBingZhengZhuang);
                 }
 
                 mNodeList.Add(item);
@@ -572,33 +572,33 @@ public class UI_ModelInfo : UILayer
             item.InitData(db_node, OnSelectJiBingZhengZhuang);
             mNodeList.Add(item);
 
-            Item_Model_Node txwidget = null;
+            Item_Model_Node subtype_item = null;
             for (int i = 0; i < db_node.ChildList.Count; i++)
             {
-                txwidget = this.AddItem<Item_Model_Node>(mItemNodeXueWei, mScrollView.content);
-                txwidget.InitData(db_node.ChildList[i], OnSelectJiBingZhengZhuang);
-                mNodeList.Add(txwidget);
+                subtype_item = this.AddItem<Item_Model_Node>(mItemNodeXueWei, mScrollView.content);
+                subtype_item.InitData(db_node.ChildList[i], OnSelectJiBingZhengZhuang);
+                mNodeList.Add(subtype_item);
 
                 if (db_node.ChildList[i].ChildList.Count > 0)
                 {
-                    txwidget.ShowArrow();
+                    subtype_item.ShowArrow();
 
-                    Item_Model_Node txzz = null;
+                    Item_Model_Node symptom_item = null;
                     foreach (var node in db_node.ChildList[i].ChildList)
                     {
-                        txzz = this.AddItem<Item_Model_Node>(mItemNodeBingZheng, mScrollView.content);
-                        txzz.InitData(node, OnSelectJiBingZhengZhuang);
-                        txzz.HideLine();
+                        symptom_item = this.AddItem<Item_Model_Node>(mItemNodeBingZheng, mScrollView.content);
+                        symptom_item.InitData(node, OnSelectJiBingZhengZhuang);
+                        symptom_item.HideLine();
                         // Hidden rows take no space, because SortList skips inactive rows.
-                        txzz.gameObject.SetActive(false);
-                        mNodeList.Add(txzz);
-                        txwidget.mItemList.Add(txzz);
+                        symptom_item.gameObject.SetActive(false);
+                        mNodeList.Add(symptom_item);
+                        subtype_item.mItemList.Add(symptom_item);
                     }
                 }
             }
-            if (txwidget != null)
+            if (subtype_item != null)
             {
-                txwidget.SetShowLine(false);
+                subtype_item.SetShowLine(false);
             }
             RefershNodeSize();
         }
@@ -834,25 +834,25 @@ public class UI_ModelInfo : UILayer
     /// </summary>
     public void SetBtnSelect(Image img, bool is_select)
     {
-        Sprite spr;
+        Sprite sprite;
         var txt = img.GetComponentInChildren<Text>();
-        var sh = txt.GetComponent<Shadow>();
+        var shadow = txt.GetComponent<Shadow>();
         if (is_select)
         {
-            spr = ResManager.Img_Select;
+            sprite = ResManager.Img_Select;
             txt.color = new Color32(94, 166, 217, 255);
-            sh.effectColor = new Color32(94, 166, 217, 255);
+            shadow.effectColor = new Color32(94, 166, 217, 255);
             txt.fontSize = 20;
         }
         else
         {
-            spr = ResManager.Img_Normal;
+            sprite = ResManager.Img_Normal;
             txt.color = new Color32(112, 112, 112, 255);
-            sh.effectColor = new Color32(112, 112, 112, 255);
+            shadow.effectColor = new Color32(112, 112, 112, 255);
             txt.fontSize = 18;
         }
-        img.sprite = spr;
-        img.rectTransform.sizeDelta = new Vector2(spr.rect.width, spr.rect.height);
+        img.sprite = sprite;
+        img.rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
     }
 
     /// <summary>
@@ -1126,7 +1126,7 @@ public class UI_ModelInfo : UILayer
                                 {
                                     // Highlighted nodes toggle their visibility on click. Other
                                     // visible nodes open the action buttons.
-                                    if (node.IsGightLight)
+                                    if (node.IsHighLight)
                                     {
                                         if (node.IsShow)
                                         {
@@ -1421,20 +1421,20 @@ public class UI_ModelInfo : UILayer
             __pos.x = (int)__pos.x + 125;
             __pos.y = (int)__pos.y;
 
-            bool show_goto = true;
+            bool show_node_btn = true;
 
             if (__pre_node.db_node.Has(NodeType.JingMai))
             {
                 // The first two characters of the ID name the owning channel node. The "-jm"
                 // suffix names a point's own channel node.
-                show_goto = !MainManager.IsShow(__pre_node.db_node.ID.Substring(0, 2));
+                show_node_btn = !MainManager.IsShow(__pre_node.db_node.ID.Substring(0, 2));
             }
             else if (__pre_node.db_node.Has(NodeType.JingXueMai))
             {
-                show_goto = !MainManager.IsShow(__pre_node.db_node.ID + GameConfig.JingXueMaiSuffix);
+                show_node_btn = !MainManager.IsShow(__pre_node.db_node.ID + GameConfig.JingXueMaiSuffix);
             }
 
-            if (show_goto)
+            if (show_node_btn)
             {
                 mObjNodeSelectBtns.SetActive(false);
                 ShowNodeBtn(__pre_node, __pos);

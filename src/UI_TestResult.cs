@@ -87,29 +87,29 @@ public class UI_TestResult : UILayer
 
         // 0 gives no stars, 1–59 one star, 60–99 two stars, and only 100 gives three. A perfect
         // score also hides the show-error button because nothing is wrong.
-        int startCount = 3;
+        int starCount = 3;
         if (score == 0)
         {
-            startCount = 0;
+            starCount = 0;
         }
         else if (score < 60)
         {
-            startCount = 1;
+            starCount = 1;
         }
         else if (score < 100)
         {
-            startCount = 2;
+            starCount = 2;
         }
         else
         {
-            startCount = 3;
+            starCount = 3;
             mBtnShowError.gameObject.SetActive(false);
         }
         // All three stars still play. The unearned ones are only dimmed to 45% alpha, so the
         // animation is the same for every score.
         for (int i = 0; i < mImgStars.Length; i++)
         {
-            if (startCount > i)
+            if (starCount > i)
             {
                 mImgStars[i].color = Color.white;
             }

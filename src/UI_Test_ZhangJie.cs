@@ -18,12 +18,12 @@ public class UI_Test_ZhangJie : UILayer
     public void InitData()
     {
         List<DB_Test_ZhangJie> list = Data.GetData<DB_Test_ZhangJie>();
-        Item_Test_ZhangJie obj;
+        Item_Test_ZhangJie item;
         for (int i = 0; i < list.Count; i++)
         {
-            obj = AddItem<Item_Test_ZhangJie>(mObjItem, mControl);
-            obj.InitData(this, list[i]);
-            (obj.transform as RectTransform).anchoredPosition = new Vector2(0, -54 * i);
+            item = AddItem<Item_Test_ZhangJie>(mObjItem, mControl);
+            item.InitData(this, list[i]);
+            (item.transform as RectTransform).anchoredPosition = new Vector2(0, -54 * i);
         }
         (mControl as RectTransform).sizeDelta = new Vector2(440, 54 * list.Count);
     }

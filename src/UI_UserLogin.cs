@@ -116,12 +116,12 @@ public class UI_UserLogin : UILayer
     public void Login()
     {
         string username = mInputUserName.text;
-        string password = mInputPassword.text;
+        string code = mInputPassword.text;
         if (string.IsNullOrEmpty(username))
         {
             return;
         }
-        if (string.IsNullOrEmpty(password))
+        if (string.IsNullOrEmpty(code))
         {
             return;
         }
@@ -130,7 +130,7 @@ public class UI_UserLogin : UILayer
         dic_req.Add("type", "zhenjiu");
         dic_req.Add("dev_num", SystemInfo.deviceUniqueIdentifier);
         dic_req.Add("username", username);
-        dic_req.Add("code", password);
+        dic_req.Add("code", code);
         HttpComment.Call(HttpDef.Http_Login, dic_req,
             (Dictionary<string, string> dic_resp) =>
             {

@@ -331,9 +331,9 @@ public class ModelTests : AppTest
         Assert.All(info.mNodeList, d => Assert.True(MainManager.IsShow(d.ID)));
 
         Host.Execute("tap " + info.mKey.ID);
-        Assert.True(Node(info.mKey.ID).IsGightLight);
+        Assert.True(Node(info.mKey.ID).IsHighLight);
         Host.Execute("tap " + info.mKey.ID);
-        Assert.False(Node(info.mKey.ID).IsGightLight);
+        Assert.False(Node(info.mKey.ID).IsHighLight);
         foreach (DB_Node d in answers(info)) Host.Execute("tap " + d.ID);
         while (Screen<UI_TestXueWei>() != null) Click("btn_next");
         Until(() => Shown().Contains("text_result \"找对1题，找错19题\""), "the result");

@@ -298,7 +298,7 @@ namespace UnityEngine
     static class Cloner
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        static readonly Assembly Engine_ = typeof(Object).Assembly;
+        static readonly Assembly EngineAssembly = typeof(Object).Assembly;
 
         public static Object Copy(Object original)
         {
@@ -340,7 +340,7 @@ namespace UnityEngine
             for (Type t = s.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(All))
                 {
-                    if (f.DeclaringType.Assembly == Engine_) f.SetValue(d, Dup(f.GetValue(s), map));
+                    if (f.DeclaringType.Assembly == EngineAssembly) f.SetValue(d, Dup(f.GetValue(s), map));
                     else if (Serialized(f)) f.SetValue(d, Ser(f.GetValue(s), f.FieldType, map, 0));
                 }
             if (s is Behaviour b) ((Behaviour)d)._enabled = b._enabled;
@@ -372,7 +372,7 @@ namespace UnityEngine
         static bool Serializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(UnityEventBase).IsAssignableFrom(t)) return true;
-            if (t.IsValueType && t.Assembly == Engine_) return true;
+            if (t.IsValueType && t.Assembly == EngineAssembly) return true;
             if (t.IsArray || IsList(t))
             {
                 Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
@@ -388,7 +388,7 @@ namespace UnityEngine
             if (t == typeof(string)) return v ?? "";
             if (typeof(Object).IsAssignableFrom(t)) return v != null && map.TryGetValue(v, out object m) ? m : v;
             if (typeof(UnityEventBase).IsAssignableFrom(t)) return v != null ? Activator.CreateInstance(v.GetType()) : t.IsAbstract ? null : Activator.CreateInstance(t);
-            if (t.IsValueType && t.Assembly == Engine_) return v;
+            if (t.IsValueType && t.Assembly == EngineAssembly) return v;
             if (t.IsArray || IsList(t))
             {
                 Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];

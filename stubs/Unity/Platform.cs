@@ -39,7 +39,7 @@ namespace UnityEngine
             MemoryStream png = new MemoryStream();
             png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
             byte[] ihdr = new byte[13];
-            Be(ihdr, 0, w); Be(ihdr, 4, h);
+            PutBigEndian(ihdr, 0, w); PutBigEndian(ihdr, 4, h);
             ihdr[8] = 8; ihdr[9] = 2;
             Chunk(png, "IHDR", ihdr);
             Chunk(png, "IDAT", raw.ToArray());
@@ -47,12 +47,12 @@ namespace UnityEngine
             File.WriteAllBytes(filename, png.ToArray());
         }
 
-        static void Be(byte[] b, int at, int v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
+        static void PutBigEndian(byte[] b, int at, int v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
 
         static void Chunk(Stream s, string type, byte[] data)
         {
             byte[] head = new byte[8];
-            Be(head, 0, data.Length);
+            PutBigEndian(head, 0, data.Length);
             Encoding.ASCII.GetBytes(type, 0, 4, head, 4);
             uint crc = 0xFFFFFFFF;
             for (int i = 4; i < 8 + data.Length; i++)
@@ -61,7 +61,7 @@ namespace UnityEngine
                 for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
             }
             byte[] tail = new byte[4];
-            Be(tail, 0, (int)~crc);
+            PutBigEndian(tail, 0, (int)~crc);
             s.Write(head); s.Write(data); s.Write(tail);
         }
     }
