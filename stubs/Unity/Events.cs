@@ -15,9 +15,6 @@ namespace UnityEngine.Events
         protected void AddCall(Delegate d) { if (d != null) calls.Add(d); }
         protected void RemoveCall(Delegate d) { calls.RemoveAll(c => c.Equals(d)); }
         protected Delegate[] Calls() => calls.ToArray();
-        internal bool HasCall(Delegate d) => calls.Exists(c => c.Equals(d));
-        public void RemoveAllListeners() { calls.Clear(); }
-        public int GetPersistentEventCount() => 0;
         public override string ToString() => base.ToString() + " " + GetType().FullName;
     }
 

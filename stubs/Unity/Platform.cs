@@ -69,7 +69,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message ?? "Null");
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + (message ?? "Null"));
         public static void LogError(object message) => Console.WriteLine("Error: " + (message ?? "Null"));
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
     }
@@ -105,7 +104,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static void SetString(string key, string value) => Values[key] = value ?? "";
         public static void SetInt(string key, int value) => Values[key] = value;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) => Values.Remove(key);
 
         public static void Save()

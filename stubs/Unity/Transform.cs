@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
@@ -30,7 +30,6 @@ namespace UnityEngine
             get => _parent == null ? _lr : _parent.rotation * _lr;
             set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => _parent == null ? _ls : Vector3.Scale(_parent.lossyScale, _ls);
 
         public Vector3 TransformPoint(Vector3 p)
@@ -97,7 +96,6 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string name) => Find(name);
-        public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
     }
 
     public sealed class RectTransform : Transform

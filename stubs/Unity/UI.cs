@@ -206,14 +206,11 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
         [SerializeField] Text m_TextComponent;
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
 
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
 
         // Single-line, as Unity's default: line breaks and tabs are dropped.
@@ -336,8 +333,6 @@ namespace UnityEngine.UI
     public class Shadow : UIBehaviour
     {
         [SerializeField] Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-        [SerializeField] Vector2 m_EffectDistance = new Vector2(1f, -1f);
         public Color effectColor { get => m_EffectColor; set => m_EffectColor = value; }
-        public Vector2 effectDistance { get => m_EffectDistance; set => m_EffectDistance = value; }
     }
 }

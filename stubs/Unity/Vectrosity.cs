@@ -9,16 +9,15 @@ namespace Vectrosity
         public string name;
         public Color color;
         public Vector2[] points2;
-        public float lineWidth = 1f;
 
-        VectorLine(string name, Vector2[] points, Color color, float width)
+        VectorLine(string name, Vector2[] points, Color color)
         {
-            this.name = name; points2 = points ?? new Vector2[0]; this.color = color; lineWidth = width;
+            this.name = name; points2 = points ?? new Vector2[0]; this.color = color;
         }
 
         public static VectorLine SetLine(Color color, params Vector2[] points)
         {
-            var line = new VectorLine("Line", points, color, 1f);
+            var line = new VectorLine("Line", points, color);
             line.Draw();
             return line;
         }
