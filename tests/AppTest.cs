@@ -73,6 +73,13 @@ public abstract class AppTest : IDisposable
         Host.Frame();
     }
 
+    /// <summary>Starts the app and lets its version check end, so no request is open when the backend stops.</summary>
+    protected void ToSignIn()
+    {
+        StartApp();
+        Until(() => Screen<UI_UserLogin>() != null, "the sign-in screen");
+    }
+
     /// <summary>Runs frames until the condition holds; fails after ten seconds of real time.</summary>
     protected void Until(Func<bool> condition, string what)
     {

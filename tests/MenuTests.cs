@@ -6,12 +6,6 @@ using Xunit;
 
 public class MenuTests : AppTest
 {
-    void ToSignIn()
-    {
-        StartApp();
-        Until(() => Screen<UI_UserLogin>() != null, "the sign-in screen");
-    }
-
     /// <summary>The number is checked, one code per 60 s countdown, a refused login is shown, then login.</summary>
     [Fact]
     public void SignInChecksTheNumberCountsDownAndShowsARefusal()

@@ -102,7 +102,7 @@ public class QuizTests : AppTest
     [Fact]
     public void ResultScoresTruncatedPercentAndStars()
     {
-        StartToSignIn();
+        ToSignIn();
         List<DB_Test> table = Data.GetData<DB_Test>();
         // questions, right answers → score, stars
         foreach (int[] c in new[] { new[] { 1, 0, 0, 0 }, new[] { 100, 59, 59, 1 }, new[] { 5, 3, 60, 2 }, new[] { 3, 2, 66, 2 }, new[] { 100, 99, 99, 2 }, new[] { 2, 2, 100, 3 } })
@@ -128,7 +128,7 @@ public class QuizTests : AppTest
     [Fact]
     public void ChangedAndLastAnswersStayAndNextOnTheLastSubmits()
     {
-        StartToSignIn();
+        ToSignIn();
         List<DB_Test> quest = Data.GetData<DB_Test>().Take(3).ToList();
         UI_Test test = UI.EnterUI<UI_Test>();
         test.InitData(quest);
@@ -155,13 +155,6 @@ public class QuizTests : AppTest
         Assert.NotNull(result);
         int right = (quest[0].Key == 2 ? 1 : 0) + (quest[2].Key == 3 ? 1 : 0);
         Assert.Equal(string.Format("答对{0}题，答错{1}题", right, 3 - right), result.mTextResult.text);
-    }
-
-    /// <summary>Starts the app and lets its version check end, so no request is open when the backend stops.</summary>
-    void StartToSignIn()
-    {
-        StartApp();
-        Until(() => Screen<UI_UserLogin>() != null, "the sign-in screen");
     }
 
     /// <summary>Data links: disease children and main points, point-quiz answers, a missing id.</summary>
