@@ -171,17 +171,17 @@ public class MainManager
         HideLiaoFa();
         mShowItem = node;
         mShowItem.SetSelectState(true);
-        NodeInfo _node;
+        NodeInfo node_info;
         foreach (DB_RuZhen ru_zhen in node.db_jibing.ZhuXueList)
         {
 
             foreach (GameObject obj in NodeManager.FindNode(ru_zhen.XueWeiNo))
             {
-                _node = obj.GetComponent<NodeInfo>();
-                _node.RuZhen(ru_zhen);
-                mZhenNodeList.Add(_node);
-                _node.mZhenInfo =  ZhenManager.CreateZhen(ru_zhen, obj);
-                mZhenList.Add(_node.mZhenInfo);
+                node_info = obj.GetComponent<NodeInfo>();
+                node_info.RuZhen(ru_zhen);
+                mZhenNodeList.Add(node_info);
+                node_info.mZhenInfo =  ZhenManager.CreateZhen(ru_zhen, obj);
+                mZhenList.Add(node_info.mZhenInfo);
             }
         }
 
@@ -190,11 +190,11 @@ public class MainManager
 
             foreach (GameObject obj in NodeManager.FindNode(ru_zhen.XueWeiNo))
             {
-                _node = obj.GetComponent<NodeInfo>();
-                _node.RuZhen(ru_zhen);
-                mZhenNodeList.Add(_node);
-                _node.mZhenInfo = ZhenManager.CreateZhen(ru_zhen, obj);
-                mZhenList.Add(_node.mZhenInfo);
+                node_info = obj.GetComponent<NodeInfo>();
+                node_info.RuZhen(ru_zhen);
+                mZhenNodeList.Add(node_info);
+                node_info.mZhenInfo = ZhenManager.CreateZhen(ru_zhen, obj);
+                mZhenList.Add(node_info.mZhenInfo);
             }
         }
 
