@@ -1,6 +1,5 @@
 // Stand-in for Unity's Transform and RectTransform: not the engine. World values compose through the
 // parents; a RectTransform's local position follows its anchors, pivot and the parent's rect as in Unity.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
